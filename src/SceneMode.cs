@@ -1,0 +1,9 @@
+/*
+ * Internal enum that tells a regular scene apart from a Pachinko scene.
+ */
+using UnityEngine;
+
+enum SceneMode {
+	Regular,
+	Pachinko
+}
