@@ -3,4 +3,14 @@ using Endless2DTerrain;
 using UnityEngine;
 
 
-public enum UnlockableType{Hat,Clothing,Glasses,Beard,Accessoire,Consumable}
+/// <summary>
+/// Unlockable item categories. The present oyster never offers Consolation items.
+/// </summary>
+public enum UnlockableType {
+	Hat,
+	Clothing,
+	Glasses,
+	Beard,
+	Accessoire,
+	Consolation
+}
