@@ -71,7 +71,11 @@ namespace UnityEngine {
 
 		public void SetActive(bool value) {
 			if (active == value) return;
-			if (!value) { foreach (Behaviour b in Host.Behaviours(this, true)) Host.Disable(b); active = false; }
+			if (!value) {
+				// as in the engine, deactivating stops the object's coroutines
+				foreach (Behaviour b in Host.Behaviours(this, true)) { Host.Disable(b); if (b is MonoBehaviour) Host.StopCoroutines((MonoBehaviour)b); }
+				active = false;
+			}
 			else { active = true; if (!isAsset) foreach (Behaviour b in Host.Behaviours(this, true)) Host.Activate(b); }
 		}
 
