@@ -81,7 +81,7 @@ public static class Scenes {
 		title.ps = Add<ParticleSystem>("Bubbles");
 	}
 
-	static PlayScene Play() {
+	public static PlayScene Play() {
 		PlayScene s = new PlayScene();
 
 		// scene scripts
