@@ -104,4 +104,222 @@ public class RewardTests : Stage {
 		Assert.Equal(won.DisplayName, s.gui.pachinkoWinPanel.Find("ItemText").GetComponent<Text>().text);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void WithEveryItemOwnedThePrizesAreTheThreeConsolationsAndEachPaysItsStarfish() {
+		UnityEngine.Random.seed = 2;
+		GameStateControl first = Load("Main").gsc;
+		first.UnlockedItems = first.AllAvailableItems.FindAll(i => i.type != UnlockableType.Consolation);
+		first.Save();
+		var pay = new Dictionary<int, int> { { 9, 10 }, { 10, 25 }, { 11, 50 } };
+		foreach (int id in pay.Keys) {
+			PlayScene s = Load("Pachinko");
+			int[] rolled = Prizes(s.gsc);
+			Assert.Equal(pay.Keys, rolled.OrderBy(i => i));
+			int before = s.gsc.starfishCount;
+			s.fish.transform.position = new Vector3(40 + 30 * System.Array.IndexOf(rolled, id), 10, 0);
+			Host.Run(0.1f);
+			Assert.Equal(before + pay[id], s.gsc.starfishCount);
+			Assert.Equal(new[] { -1, -1, -1 }, Prizes(s.gsc));
+		}
+		Assert.Empty(Host.Errors);
+	}
+
+	static GameObject Pearl(string name) {
+		Starfish p = Make<Starfish>(name);
+		p.type = CollectibleType.pearl;
+		p.gameObject.AddComponent<SpriteRenderer>();
+		p.gameObject.AddComponent<AudioSource>();
+		p.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+		p.starParticles = Make<ParticleSystem>("Stars", p.gameObject);
+		p.starParticles.gameObject.AddComponent<Renderer>();
+		return Host.Prefab(p.gameObject);
+	}
+
+	// the present oyster on the win panel's "PresentOyster", with its animated body and five pearls
+	static PresentOyster Oyster(PlayScene s) {
+		PachinkoWin w = s.pachinkoWin;
+		PresentOyster o = w.presentOyster.AddComponent<PresentOyster>();
+		o.gsc = s.gsc;
+		o.topText = w.textTop;
+		o.bottomText = w.textBottom;
+		o.anim = Make<Animator>("OysterBody", o.gameObject);
+		o.anim.gameObject.AddComponent<OysterBody>();
+		o.presentPosition = Make<Transform>("PresentPosition", o.gameObject);
+		o.button1 = w.AdReturnButton;
+		o.button2 = w.PresentReturnButton;
+		o.button3 = w.NotificationButton;
+		o.pearl1 = Pearl("brownPearl");
+		o.pearl2 = Pearl("redPearl");
+		o.pearl3 = Pearl("greenPearl");
+		o.pearl4 = Pearl("bluePearl");
+		o.pearl5 = Pearl("blackPearl");
+		return o;
+	}
+
+	[Fact]
+	public void PresentOysterGivesAPresentSetsTheNextPresentTimeGrowsTheDelayAndSaves() {
+		UnityEngine.Random.seed = 5;
+		PlayScene s = Load("Main");
+		PresentOyster o = Oyster(s);
+		s.gsc.numberOfDeaths = 6;
+		s.gui.DisplayRestartGUI();
+		Host.Frame();
+		Assert.True(o.gameObject.activeInHierarchy);
+		int starfish = s.gsc.starfishCount, items = s.gsc.UnlockedItems.Count;
+
+		o.SendMessage("OysterPressed");
+		Assert.True(o.anim.GetBool("open"));
+		Assert.False(o.button1.interactable);
+		o.anim.SendMessage("PresentRevealed");
+		double now = GameStateControl.getUnixTimestamp();
+		Assert.InRange(s.gsc.presentAvailableTime, now + 299, now + 300.5);
+		Assert.Matches("^(Unlocked: .+|[A-Z][a-z]+ Pearl! Worth: [0-9]+)$", o.topText.text);
+		Assert.Equal("Next present: 0 h 5 m ", o.bottomText.text);
+		Assert.Equal(25, s.gsc.currentPresentDelay);
+		Host.Run(2.5f);
+		Assert.True(o.button1.interactable);
+		Assert.True(s.gsc.UnlockedItems.Count > items || s.gsc.starfishCount > starfish);
+		Assert.Empty(Host.Errors);
+		Assert.Equal(25, Load("Main").gsc.currentPresentDelay);
+	}
+
+	[Fact]
+	public void PresentsAreAboutOneInElevenAnUnownedItemWornAtOnceElsePearlsFromBrownMostToBlackLeast() {
+		UnityEngine.Random.seed = 11;
+		GameStateControl gsc = Load("Main").gsc;
+		PresentOyster o = Oyster(Scenes.Current);
+		var got = new List<string>();
+		for (int i = 0; i < 400; i++) {
+			GameObject c = (GameObject)Object.Instantiate(o.gameObject);
+			c.SendMessage("OysterPressed");
+			got.Add(c.GetComponent<PresentOyster>().presentPosition.GetChild(0).name);
+		}
+		List<UnlockableItem> won = gsc.UnlockedItems.Skip(5).ToList();
+		Assert.InRange(won.Count, 20, 55);
+		Assert.Equal(won.Count, won.Distinct().Count());
+		Assert.DoesNotContain(won, i => i.type == UnlockableType.Consolation);
+		Assert.Equal(won.Last().id, Worn(gsc, won.Last().type));
+		int[] pearls = new[] { "brown", "red", "green", "blue", "black" }.Select(c => got.Count(n => n == c + "Pearl(Clone)")).ToArray();
+		Assert.Equal(400 - won.Count, pearls.Sum());
+		for (int i = 0; i < 4; i++) Assert.True(pearls[i] > pearls[i + 1] && pearls[i + 1] > 0);
+	}
+
+	[Fact]
+	public void PresentDelayGrowsBy20MinutesUpToSixHours() {
+		PlayScene s = Load("Main");
+		PresentOyster o = Oyster(s);
+		s.gsc.currentPresentDelay = 350;
+		foreach (string text in new[] { "Next present: 5 h 50 m ", "Next present: 6 h 0 m " }) {
+			PresentOyster c = ((GameObject)Object.Instantiate(o.gameObject)).GetComponent<PresentOyster>();
+			c.SendMessage("OysterPressed");
+			c.anim.SendMessage("PresentRevealed");
+			Assert.Equal(text, c.bottomText.text);
+			Assert.Equal(360, s.gsc.currentPresentDelay);
+		}
+	}
+
+	[Fact]
+	public void WatchedAdGivesTwentyStarfishAndTheWinPanelASkippedOneNothing() {
+		PlayScene s = Load("Main");
+		Advertisement.Result = ShowResult.Skipped;
+		s.gui.SendMessage("ShowAd");
+		Assert.Equal(200, s.gsc.starfishCount);
+		Advertisement.Result = ShowResult.Finished;
+		s.gui.SendMessage("ShowAd");
+		Assert.Equal(220, s.gsc.starfishCount);
+		Assert.Equal("220", s.score.starfishText.text);
+		Assert.True(s.gui.pachinkoWinPanel.gameObject.activeSelf);
+		Assert.True(s.pachinkoWin.adReward.activeSelf);
+		Assert.Equal("You earned 20 starfish!", s.pachinkoWin.textBottom.text);
+		Assert.Equal(220, Load("Main").gsc.starfishCount);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void RatingAnswersSaveTheChoiceAndShowTheGameOverPanelOrRewardTheRating() {
+		PlayScene s = Load("Main");
+		GameStateControl gsc = s.gsc;
+		s.gui.SendMessage("ProcessRatingResult", "not logged in");
+		Assert.True(s.gui.gameOverPanel.gameObject.activeSelf);
+		Assert.Equal(1, gsc.numberOfDeaths);
+		s.gui.SendMessage("ProcessRatingResult", "1");
+		Assert.Equal(1, gsc.lastRatingDeaths);
+		Assert.False(gsc.userHasRated);
+		Assert.Equal(2, gsc.numberOfDeaths);
+		s.gui.SendMessage("ProcessRatingResult", "0");
+		Assert.True(gsc.userHasRated);
+		Assert.Equal(3, gsc.numberOfDeaths);
+		gsc.userHasRated = false;
+		s.gui.SendMessage("ProcessRatingResult", "2");
+		Assert.True(gsc.userHasRated);
+		Assert.Equal(300, gsc.starfishCount);
+		Host.Run(0.5f);
+		Assert.True(s.gui.pachinkoWinPanel.gameObject.activeSelf);
+		Assert.Equal("x 100", s.pachinkoWin.consolationPriceText.text);
+		Assert.Equal("300", s.score.starfishText.text);
+		Assert.Empty(Host.Errors);
+		GameStateControl saved = Load("Main").gsc;
+		Assert.Equal(new object[] { true, 1, 300 }, new object[] { saved.userHasRated, saved.lastRatingDeaths, saved.starfishCount });
+	}
+
+	[Fact]
+	public void NotificationButtonSwitchesThePresentReminderAndSaves() {
+		PachinkoWin w = Load("Main").pachinkoWin;
+		w.notificationDisabledButtonImage = new Sprite();
+		Assert.True(w.gsc.presentNotifcationsEnabled);
+		w.SwitchNotification();
+		Assert.False(w.gsc.presentNotifcationsEnabled);
+		Assert.Equal("Reminder disabled!", w.textBottom.text);
+		Assert.Same(w.notificationDisabledButtonImage, w.NotificationButton.GetComponent<Image>().overrideSprite);
+		w = Load("Main").pachinkoWin;
+		Assert.False(w.gsc.presentNotifcationsEnabled);
+		w.SwitchNotification();
+		Assert.True(w.gsc.presentNotifcationsEnabled);
+		Assert.Equal("Reminder enabled!", w.textBottom.text);
+	}
+
+	// the model fish's hat slot with its "n / m" counter; hats 5 and 6 unlocked besides "no hat" (1)
+	static DisplayItem Hat(PlayScene s) {
+		DisplayItem d = Make<DisplayItem>("Hat", s.gui.modelFish);
+		d.gsc = s.gsc;
+		d.ModelMode = true;
+		d.counterText = Make<Text>("HatCounter", s.gui.inventoryPanel.gameObject);
+		s.gsc.UnlockedItems.AddRange(s.gsc.AllAvailableItems.FindAll(i => i.id == 5 || i.id == 6));
+		return d;
+	}
+
+	static string Shown(DisplayItem d) { Host.Frame(); return d.transform.GetChild(0).name + " " + d.counterText.text; }
+
+	[Fact]
+	public void InventoryShowsTheWornHatNextItemWearsTheNextUnlockedHatAndLeavingSaves() {
+		PlayScene s = Load("Main");
+		DisplayItem hat = Hat(s);
+		int hats = s.gsc.AllAvailableItems.Count(i => i.type == UnlockableType.Hat);
+		s.gui.SendMessage("DisplayInventory");
+		Assert.True(s.gui.inventoryPanel.gameObject.activeSelf);
+		Assert.False(s.gui.scoreGroup.activeSelf);
+		Assert.Equal("noItem(Clone) 1 / " + hats, Shown(hat));
+		hat.SendMessage("NextItem");
+		Assert.Equal("topHat(Clone) 2 / " + hats, Shown(hat));
+		Assert.Equal(5, s.gsc.currentHatId);
+		s.gui.SendMessage("LeaveInventory");
+		Assert.True(s.gui.scoreGroup.activeSelf);
+		Assert.Empty(Host.Errors);
+		Assert.Equal(5, Load("Main").gsc.currentHatId);
+	}
+
+	[Fact]
+	public void ItemCyclingWrapsAroundTheUnlockedItemsOfItsType() {
+		PlayScene s = Load("Main");
+		DisplayItem hat = Hat(s);
+		s.gui.SendMessage("DisplayInventory");
+		Shown(hat);
+		hat.SendMessage("PreviousItem");
+		Assert.StartsWith("redHat(Clone) 3 / ", Shown(hat));
+		Assert.Equal(6, s.gsc.currentHatId);
+		hat.SendMessage("NextItem");
+		Assert.StartsWith("noItem(Clone) 1 / ", Shown(hat));
+		Assert.Equal(1, s.gsc.currentHatId);
+	}
 }
