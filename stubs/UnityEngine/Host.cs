@@ -273,6 +273,7 @@ namespace UnityEngine {
 		}
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
+			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (src == null) return original;
 			var map = new Dictionary<object, object>();
