@@ -156,8 +156,8 @@ public class SceneryTests : Stage {
 		EndOfWorldCollider eow = Make<EndOfWorldCollider>("EndOfWorld");
 		eow.player = fish.transform; eow.fallBackDistance = 5;
 		LookAtPlayer eye = Make<LookAtPlayer>("Eye");
-		AttachToParent tag = Make<AttachToParent>("Tag");
-		tag.parent = fish.transform;
+		AttachToParent badge = Make<AttachToParent>("Badge");
+		badge.parent = fish.transform;
 		Host.Run(1);
 
 		Assert.InRange(cam.transform.position.x, 1, fish.transform.position.x - 1);
@@ -165,7 +165,7 @@ public class SceneryTests : Stage {
 		Assert.Equal(-10f, cam.transform.position.z);
 		Assert.Equal(20f, chase.transform.position.x, 2);
 		Assert.Equal(new Vector2(fish.transform.position.x - 5, 3), (Vector2)eow.transform.position);
-		Assert.Equal(fish.transform.position, tag.transform.position);
+		Assert.Equal(fish.transform.position, badge.transform.position);
 		float heading = Mathf.Atan2(3, fish.transform.position.x) * Mathf.Rad2Deg;
 		Assert.InRange(eye.transform.eulerAngles.z, heading - 0.5f, heading + 0.5f);
 
