@@ -54,6 +54,7 @@ namespace UnityEngine {
 			Social.Reset();
 			Advertisements.Advertisement.Result = Advertisements.ShowResult.Finished;
 			Physics2D.Reset();
+			RenderSettings.ambientIntensity = 1f;
 		}
 
 		/// <summary>Makes a prefab: the object and its children leave the scene; Instantiate brings copies in.</summary>
