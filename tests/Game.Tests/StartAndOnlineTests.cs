@@ -275,10 +275,16 @@ public class StartAndOnlineTests : Stage, IDisposable {
 	}
 
 	[Fact]
-	public void FaderClearsThenFadesToBlackAndTheCheckpointPanelFliesInAndBack() {
+	public void FaderClearsFlashesWhiteFadesToBlackAndTheCheckpointPanelFliesInAndBack() {
 		PlayScene s = Play();
 		RawImage img = s.fader.GetComponent<RawImage>();
 		Assert.True(img.enabled && img.color.a > 0.9f);
+		Host.Run(6f);
+		Assert.False(img.enabled);
+		s.fader.FadeToWhite();
+		Host.Run(0.1f);
+		Assert.True(img.enabled && img.color.a > 0.1f && img.color.r > 0.1f);
+		s.fader.FadeToClear();
 		Host.Run(6f);
 		Assert.False(img.enabled);
 		s.fader.FadeToBlack();
