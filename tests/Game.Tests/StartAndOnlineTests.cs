@@ -155,12 +155,14 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		float away = Math.Abs(panel.position.x - target.position.x);
 
 		GameStateControl.UnlockAchievementByName("boom");
-		System.Threading.Thread.Sleep(50);
 		Assert.True(Medal("boom").unlocked);
 		Assert.Equal("NG.unlockMedal(\"Boom\")", Host.ExternalCalls.Last());
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.Equal("Boom", s.ngPanel.medalText.text);
-		Host.Run(3f);
+		for (int i = 0; i < 150; i++) {
+			if (s.ngPanel.img.texture == null) System.Threading.Thread.Sleep(2); // the file loads on another thread
+			Host.Frame();
+		}
 		Assert.Equal(new byte[] { 1, 2, 3 }, ((Texture2D)s.ngPanel.img.texture).data);
 		Assert.InRange(Math.Abs(panel.position.x - target.position.x), 0, away / 10);
 		Host.Run(4.5f);
