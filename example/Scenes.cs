@@ -74,7 +74,7 @@ public static class Scenes {
 	static void Title() {
 		Transform canvas = UI<Canvas>("Canvas", null).transform;
 		Title title = Add<Title>("Title");
-		title.gsc = Add<GameStateControl>("SceneScripts", null, "SceneScripts");
+		title.gsc = Add<GameStateControl>("Scene Scripts", null, "SceneScripts");
 		title.sf = Fader(canvas);
 		title.clickToStartText = UI<Text>("ClickToStart", canvas);
 		title.loadingText = UI<Text>("Loading", canvas);
@@ -85,7 +85,7 @@ public static class Scenes {
 		PlayScene s = new PlayScene();
 
 		// scene scripts
-		GameObject scripts = Obj("SceneScripts", null, "SceneScripts");
+		GameObject scripts = Obj("Scene Scripts", null, "SceneScripts");
 		s.gsc = scripts.AddComponent<GameStateControl>();
 		s.score = scripts.AddComponent<Score>();
 		s.restart = scripts.AddComponent<SceneRestart>();

@@ -231,7 +231,7 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		s.gsc.PostLeaderBoardScore(120);
 		Assert.Equal("console.log(\"Not logged in to Kongregate\")", Host.ExternalCalls.Last());
 
-		GameObject.Find("SceneScripts").SendMessage("OnKongregateAPILoaded", "42|Ann|tok");
+		GameObject.Find("Scene Scripts").SendMessage("OnKongregateAPILoaded", "42|Ann|tok");
 		Assert.True(GameStateControl.isKongregate);
 		Assert.Equal(42, GameStateControl.kongUserId);
 		Assert.Equal("Ann", GameStateControl.kongUsername);
