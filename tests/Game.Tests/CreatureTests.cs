@@ -40,6 +40,11 @@ public class CreatureTests : Stage {
 	}
 
 	static T With<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
+	static bool Seen(float seconds, System.Func<bool> what) {
+		bool seen = false;
+		for (float t = 0; t < seconds - 1e-4f; t += 0.02f) { Host.Frame(); seen |= what(); }
+		return seen;
+	}
 	static float Alpha(Component c) { return c.GetComponent<SpriteRenderer>().sharedMaterial.color.a; }
 
 	[Fact]
@@ -110,5 +115,93 @@ public class CreatureTests : Stage {
 		Assert.True(fish.shReciever.isHidden);
 		Assert.Contains(p.munch, au.played);
 		Assert.True(anim.GetBool("Munch"));
+	}
+
+	[Fact]
+	public void RamFishRagesAtTheFishInSightRamsItCalmsDownWhenItLeavesAndBlinks() {
+		FlingMovement fish = Fish(40, 0);
+		RamFish r = Body<RamFish>("Ramfish", 0, 0);
+		r.tag = "Ramfish";
+		r.GetComponent<Rigidbody2D>().drag = 1;
+		r.patrolDistance = 10; r.patrolSpeed = 5; r.ramSpeed = 10;
+		Animator anim = With<Animator>(r); AudioSource au = With<AudioSource>(r);
+		r.aggro = new AudioClip(); r.hit = new AudioClip();
+		r.runCloud = Make<ParticleSystem>("cloud", r.gameObject);
+		With<CircleCollider2D>(r);
+		BoxCollider2D sight = With<BoxCollider2D>(r); sight.isTrigger = true; sight.size = new Vector2(20, 6);
+		RamfishBlink blink = With<RamfishBlink>(r);
+		blink.shReciever = With<ShowHideReciever>(r);
+		blink.srLeftEyelid = Make<SpriteRenderer>("l", r.gameObject); blink.srRightEyelid = Make<SpriteRenderer>("r", r.gameObject);
+		blink.srLeftEyelidClosed = Make<SpriteRenderer>("lc", r.gameObject); blink.srRightEyelidClosed = Make<SpriteRenderer>("rc", r.gameObject);
+		blink.srLeftEyelidClosed.enabled = blink.srRightEyelidClosed.enabled = false;
+		System.Func<bool> blinking = () => blink.srLeftEyelidClosed.enabled && !blink.srLeftEyelid.enabled;
+
+		bool blinked = Seen(1, blinking);
+		Assert.True(r.transform.position.x > 1);
+		Assert.Equal(0.5f, anim.GetFloat("Speed"), 3);
+
+		fish.transform.position = r.transform.position + new Vector3(6, 0);
+		blinked |= Seen(2, blinking);
+		Assert.Equal(10, r.runCloud.emitted);
+		Assert.Contains(r.aggro, au.played);
+		Assert.Contains(r.hit, au.played);
+		Assert.True(anim.GetFloat("Speed") > 0.55f);
+
+		fish.transform.position = new Vector3(100, 0);
+		blinked |= Seen(2.3f, blinking);
+		Assert.Equal(0.5f, anim.GetFloat("Speed"), 3);
+		Assert.True(blinked);
+		Assert.Empty(Host.Errors);
+	}
+
+	static T Part<T>(string name, GameObject parent, float x, float y, float radius) where T : Component {
+		T c = Make<T>(name, parent);
+		c.transform.position = new Vector3(x, y);
+		c.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+		CircleCollider2D cc = With<CircleCollider2D>(c); cc.isTrigger = true; cc.radius = radius;
+		return c;
+	}
+
+	[Fact]
+	public void ElectricEelShocksTheFishAtItsHeadFlashesForFiveSecondsAndStopsBodiesAtItsTail() {
+		FlingMovement fish = Fish(-3, 0);
+		ShockReciever shock = With<ShockReciever>(fish);
+		shock.auSo = fish.airstreamAS; shock.shockPS = Make<ParticleSystem>("sparks", fish.gameObject);
+		SpriteRenderer skin = Make<SpriteRenderer>("skin", fish.gameObject);
+		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+		CircleCollider2D rock = Body<CircleCollider2D>("rock", -3, 5);
+		rock.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+
+		EelMain eel = Make<EelMain>("Eel");
+		AudioSource au = With<AudioSource>(eel); eel.discharge = new AudioClip();
+		ShockFX head = Part<ShockFX>("head", eel.gameObject, 0, 0, 1);
+		EelHead eh = With<EelHead>(head); eh.eelMainScript = eel; eh.eyelidSR = Make<SpriteRenderer>("lid", head.gameObject);
+		With<ShockTrigger>(head).sh = With<ShowHideReciever>(eel);
+		ShockFX tail = Part<ShockFX>("tail", eel.gameObject, 0, 5, 1);
+		With<ElectricEel>(tail);
+		foreach (ShockFX fx in new[] { head, tail }) {
+			fx.bodySR = With<SpriteRenderer>(fx);
+			fx.regularSprite = new Sprite(); fx.shockSprite = new Sprite();
+			fx.pS = Make<ParticleSystem>("ps", fx.gameObject); With<Renderer>(fx.pS);
+		}
+
+		Host.Run(0.3f);
+		Assert.True(eel.shockFXActive);
+		Assert.Contains(eel.discharge, au.played);
+		Assert.True(head.pS.isPlaying && tail.pS.isPlaying);
+		Assert.True(Seen(0.2f, () => head.bodySR.sprite == head.shockSprite) && Seen(0.2f, () => tail.bodySR.sprite == tail.regularSprite));
+		Assert.True(shock.isShocked);
+		Assert.NotEqual(Color.white, skin.color);
+		Assert.True(rock.GetComponent<Rigidbody2D>().velocity.magnitude < 1);
+
+		Host.Run(2.5f);
+		Assert.False(shock.isShocked);
+		Assert.True(fish.GetComponent<Rigidbody2D>().velocity.magnitude > 20);
+		Assert.Equal(30, shock.shockPS.emitted);
+		Assert.Equal(Color.white, skin.color);
+		Host.Run(2.5f);
+		Assert.False(eel.shockFXActive);
+		Assert.Equal(head.regularSprite, head.bodySR.sprite);
+		Assert.Empty(Host.Errors);
 	}
 }
