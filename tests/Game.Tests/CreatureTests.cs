@@ -204,4 +204,50 @@ public class CreatureTests : Stage {
 		Assert.Equal(head.regularSprite, head.bodySR.sprite);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void OysterGrowsAPearlSwallowsTheFishFlipsOverAndSpitsItOutTheOtherSide() {
+		FlingMovement fish = Fish(-6, 0);
+		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+		Oyster o = Make<Oyster>();
+		CircleCollider2D mouth = With<CircleCollider2D>(o); mouth.isTrigger = true; mouth.radius = 1.5f;
+		AudioSource au = With<AudioSource>(o);
+		o.chomp = new AudioClip(); o.spit = new AudioClip();
+		o.flipAnimSpeed = 900; o.spitStrength = 1000; o.pearlChance = 100;
+		OysterBody body = Make<OysterBody>("body", o.gameObject);
+		o.anim = With<Animator>(body);
+		o.exitPoint = Make<Transform>("exit", o.gameObject); o.exitPoint.position = new Vector3(-3, 2);
+		o.pearlPosition = Make<Transform>("pearlAt", o.gameObject); o.pearlPosition.position = new Vector3(0, 0.5f);
+		Pearl pearl = Make<Pearl>("pearl");
+		With<SpriteRenderer>(pearl); With<AudioSource>(pearl);
+		pearl.psGlitter = Make<ParticleSystem>("glitter", pearl.gameObject); With<Renderer>(pearl.psGlitter);
+		ParticleSystem stars = Make<ParticleSystem>("stars", pearl.gameObject); With<Renderer>(stars);
+		With<Starfish>(pearl).starParticles = stars;
+		o.pearl = Host.Prefab(pearl.gameObject);
+
+		Host.Run(0.3f);
+		GameObject grown = GameObject.Find("pearl(Clone)");
+		Assert.Equal(new Vector3(0, 0.5f), grown.transform.position);
+		Assert.Equal("Oyst", grown.GetComponent<Pearl>().psGlitter.GetComponent<Renderer>().sortingLayerName);
+		Host.Run(0.3f);
+		Assert.Contains(o.chomp, au.played);
+		Assert.True(o.anim.GetBool("close"));
+		Assert.False(mouth.enabled);
+		body.SendMessage("Eat");
+		Assert.True(fish.shReciever.isHidden);
+		Host.Run(0.2f);
+		Assert.True(o.anim.GetBool("spit"));
+		Assert.Equal(-1, o.transform.right.x, 3);
+
+		body.SendMessage("Spit");
+		Assert.False(fish.shReciever.isHidden);
+		Assert.Equal(new Vector3(3, 2), fish.transform.position);
+		Assert.Contains(o.spit, au.played);
+		Host.Run(1.1f);
+		Vector2 v = fish.GetComponent<Rigidbody2D>().velocity;
+		Assert.True(v.x > 5 && v.y > 5);
+		Assert.True(mouth.enabled);
+		Assert.False(o.anim.GetBool("close"));
+		Assert.Empty(Host.Errors);
+	}
 }
