@@ -250,4 +250,50 @@ public class CreatureTests : Stage {
 		Assert.False(o.anim.GetBool("close"));
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void AlgaeCatchesTheFallingFishHoldsItStillAndLetsGoWhenItFlingsAway() {
+		FlingMovement fish = Fish(0, 12, 1);
+		Rigidbody2D rb = fish.GetComponent<Rigidbody2D>();
+		Algae a = Make<Algae>();
+		With<Animator>(a); AudioSource au = With<AudioSource>(a);
+		a.enter = new AudioClip(); a.exit = new AudioClip();
+		a.leafPS = Make<ParticleSystem>("leaves", a.gameObject);
+
+		Host.Run(3.5f);
+		Assert.True(fish.isHold);
+		Assert.Equal(20, rb.drag);
+		Assert.Equal(0, rb.gravityScale);
+		Assert.Contains(a.enter, au.played);
+		Assert.True(a.leafPS.emitted > 0);
+		float y = fish.transform.position.y;
+		Host.Run(0.5f);
+		Assert.Equal(y, fish.transform.position.y, 2);
+
+		fish.breakAlgaeHold = true; // what a fling sets
+		Host.Run(0.5f);
+		Assert.False(fish.isHold);
+		Assert.Equal(0, rb.drag);
+		Assert.Equal(1, rb.gravityScale);
+		Assert.Contains(a.exit, au.played);
+		Assert.True(fish.transform.position.y < y - 0.5f);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CurrentTurnsToARandomDirectionAndPushesTheFishAlongIt() {
+		FlingMovement fish = Fish(0, 0);
+		Current c = Make<Current>();
+		BoxCollider2D area = With<BoxCollider2D>(c); area.isTrigger = true; area.size = new Vector2(40, 40);
+		c.minStrength = c.maxStrength = 30;
+		ParticleSystem flow = Make<ParticleSystem>("bluestuff", c.gameObject); With<Renderer>(flow);
+
+		Host.Run(1f);
+		Vector2 v = fish.GetComponent<Rigidbody2D>().velocity;
+		Assert.True(c.transform.up.y < 0.9f);
+		Assert.True(Vector2.Dot(v.normalized, c.transform.up) > 0.99f);
+		Assert.True(v.magnitude > 20);
+		Assert.Equal(15, flow.startSpeed);
+		Assert.Empty(Host.Errors);
+	}
 }
