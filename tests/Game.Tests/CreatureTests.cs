@@ -296,4 +296,100 @@ public class CreatureTests : Stage {
 		Assert.Equal(15, flow.startSpeed);
 		Assert.Empty(Host.Errors);
 	}
+
+	static void Floor(float y) {
+		BoxCollider2D f = Make<BoxCollider2D>("Floor");
+		f.tag = "Floor"; f.size = new Vector2(100, 1); f.transform.position = new Vector3(0, y);
+	}
+
+	static Platform Plat(GameObject terrain, float x, float brokenChance) {
+		Platform p = Make<Platform>("Platform", terrain);
+		p.brokenChance = brokenChance; p.regularColor = Color.green; p.brokenColor = Color.red;
+		With<PolygonCollider2D>(p).points = new[] { new Vector2(-5, -0.5f), new Vector2(5, 0.5f) };
+		With<Rigidbody2D>(p).isKinematic = true;
+		p.spriteContainer = Make<SpriteRenderer>("sprite", p.gameObject).gameObject;
+		p.particleList.Add(Make<ParticleSystem>("crumbs", p.gameObject));
+		p.transform.position = new Vector3(x, 0);
+		return p;
+	}
+
+	[Fact]
+	public void PlatformsSpawnWhatTheLevelRulesAllowAndABrokenOneBreaksUnderTheFishFallsAndFades() {
+		FlingMovement fish = Fish(0, 3, 1);
+		GameObject terrain = new GameObject("Terrain") { tag = "TerrainDisplayer" };
+		TerrainDisplayer td = terrain.AddComponent<TerrainDisplayer>();
+		td.PrefabRules.Add(new Endless2DTerrain.PrefabRule { PrefabToClone = Host.Prefab(new GameObject("Later")), MinLevel = 1000, MaxLevel = 2000 });
+		td.PrefabRules.Add(new Endless2DTerrain.PrefabRule { PrefabToClone = Host.Prefab(new GameObject("Urchin")), MaxLevel = 1000 });
+		Platform broken = Plat(terrain, 0, 102), whole = Plat(terrain, 20, 0);
+		whole.prefabInfos.Add(new platformPrefabInfo { name = "Later", spawnChance = 102 });
+		whole.prefabInfos.Add(new platformPrefabInfo { name = "Urchin", spawnChance = 102, yOffset = 2 });
+		Floor(-6);
+		ParticleSystem crumbs = broken.particleList[0];
+
+		Host.Run(1f);
+		Assert.Equal(Color.green, whole.spriteContainer.GetComponent<SpriteRenderer>().sharedMaterial.color);
+		Assert.Null(GameObject.Find("Later(Clone)"));
+		GameObject spawned = GameObject.Find("Urchin(Clone)");
+		Assert.Equal(terrain.transform, spawned.transform.parent);
+		Assert.Equal(2, spawned.transform.position.y, 3);
+		Assert.Equal(Color.red, broken.spriteContainer.GetComponent<SpriteRenderer>().sharedMaterial.color);
+		Assert.True(crumbs.emitted >= 1);
+		Assert.True(broken.GetComponent<Rigidbody2D>().isKinematic);
+
+		Host.Run(4f);
+		Assert.False(broken.GetComponent<Rigidbody2D>().isKinematic);
+		Assert.False(broken.GetComponent<PolygonCollider2D>().enabled);
+		Assert.True(crumbs.emitted >= 17);
+		Assert.True(Alpha(broken.spriteContainer.transform) < 1);
+		Assert.Equal(0, whole.transform.position.y);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void BarrelDropsStonesThatTurnDeadlyOnLeavingItAndKillTheFishBelow() {
+		FlingMovement fish = Fish(0, -5);
+		Barrel b = Make<Barrel>();
+		BoxCollider2D hatch = With<BoxCollider2D>(b); hatch.isTrigger = true; hatch.size = new Vector2(2, 2);
+		With<AudioSource>(b);
+		b.maxStones = 2;
+		RadioactiveStone st = Body<RadioactiveStone>("stone", 0, 0, 1);
+		st.tag = "RadioactiveStone";
+		With<CircleCollider2D>(st).radius = 0.3f; With<AudioSource>(st);
+		st.stoneParticles = Make<ParticleSystem>("glow", st.gameObject); With<Renderer>(st.stoneParticles);
+		b.radStone = Host.Prefab(st.gameObject);
+
+		Host.Run(2f);
+		GameObject[] stones = GameObject.FindGameObjectsWithTag("RadioactiveStone");
+		Assert.Equal(2, stones.Length);
+		Assert.True(stones[0].GetComponent<RadioactiveStone>().stoneParticles.isPlaying);
+		Assert.Equal("Stuff", stones[0].GetComponent<RadioactiveStone>().stoneParticles.GetComponent<Renderer>().sortingLayerName);
+		Assert.True(fish.isDead);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void RocksClatterAndThudTrashFadesAwayAndSpikesSparkle() {
+		Floor(-1);
+		AudioClip impact = new AudioClip(), thud = new AudioClip();
+		Rock rock = Body<Rock>("rock", 0, 1, 1);
+		With<CircleCollider2D>(rock); AudioSource ra = With<AudioSource>(rock);
+		rock.impact1 = rock.impact2 = rock.impact3 = impact; rock.thud1 = rock.thud2 = rock.thud3 = thud;
+		rock.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
+		Trash trash = Body<Trash>("trash", 5, 1, 1);
+		With<CircleCollider2D>(trash); With<SpriteRenderer>(trash); AudioSource ta = With<AudioSource>(trash);
+		trash.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5);
+		Spike spike = Make<Spike>();
+		spike.ps = Make<ParticleSystem>("sparkle", spike.gameObject);
+
+		Host.Run(0.5f);
+		Assert.Equal(new[] { impact, thud }, ra.played);
+		Assert.Single(ta.played);
+		Host.Run(5f);
+		Assert.False(trash.GetComponent<CircleCollider2D>().enabled);
+		Assert.True(Alpha(trash) < 1);
+		Assert.True(spike.ps.emitted >= 1);
+		Host.Run(1f);
+		Assert.True(trash == null);
+		Assert.Empty(Host.Errors);
+	}
 }
