@@ -392,4 +392,96 @@ public class CreatureTests : Stage {
 		Assert.True(trash == null);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void OctopusWavesOnceAtThePassingFishAndTheSeaUrchinKillsIt() {
+		FlingMovement fish = Fish(-10, 0);
+		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+		octopus oc = Make<octopus>("Octopus");
+		Animator anim = With<Animator>(oc);
+		oc.lineMaterial = new Material();
+		oc.flag = new GameObject("flag"); oc.trophy = new GameObject("trophy");
+		oc.flag.SetActive(false); oc.trophy.SetActive(false);
+		OctopusBoxCollider box = Make<OctopusBoxCollider>("box", oc.gameObject);
+		BoxCollider2D bc = With<BoxCollider2D>(box); bc.isTrigger = true; bc.size = new Vector2(2, 10);
+		oc.transform.position = new Vector3(-5, 0);
+		SeaUrchin urchin = Make<SeaUrchin>();
+		With<CircleCollider2D>(urchin).isTrigger = true;
+
+		Host.Run(0.6f);
+		Assert.True(anim.GetBool("wave"));
+		Assert.True(oc.trophy.activeSelf);
+		Assert.Equal(new Vector3(-5, 50), oc.GetComponent<LineRenderer>().positions[1]);
+		oc.SendMessage("ResetFlagWave");
+		oc.Wave();
+		Assert.False(anim.GetBool("wave"));
+		Host.Run(0.4f);
+		Assert.True(fish.isDead);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void JellyfishSwimsOnEachStrokeSqueaksAtMostOnceASecondAndTurnsBackAfterABump() {
+		Jellyfish j = Body<Jellyfish>("Jelly", 0, 0);
+		With<CircleCollider2D>(j); AudioSource au = With<AudioSource>(j);
+		j.squeak = new AudioClip(); j.rotationSpeed = 900; j.swimSpeed = 100;
+		Host.Frame();
+		j.SendMessage("Accel", 1f); j.SendMessage("Accel", 1f);
+		Host.Frame();
+		Assert.True(j.GetComponent<Rigidbody2D>().velocity.y > 3);
+		Assert.Single(au.played);
+
+		CircleCollider2D rock = Body<CircleCollider2D>("rock", 0, 3);
+		rock.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -10);
+		Host.Run(1f);
+		Assert.True(j.transform.up.y < -0.99f);
+		j.SendMessage("Accel", 1f);
+		Assert.Equal(2, au.played.Count);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void MantaRayTipsOffAFishThatStaysOnItThenTurnsBack() {
+		FlingMovement fish = Fish(0, 1.5f, 1);
+		MantaRay m = Make<MantaRay>();
+		m.flipAnimSpeed = 360;
+		PolygonCollider2D wing = With<PolygonCollider2D>(m);
+		wing.points = new[] { new Vector2(-3, -0.5f), new Vector2(3, 0.5f) };
+		With<Rigidbody2D>(m).isKinematic = true;
+
+		Host.Run(2.5f);
+		Assert.True(wing.enabled);
+		Assert.True(fish.transform.position.y > 0.9f);
+		Host.Run(1.5f);
+		Assert.False(wing.enabled);
+		Assert.True(m.transform.up.y < -0.99f);
+		Assert.True(fish.transform.position.y < 0);
+		Host.Run(4.5f);
+		Assert.True(wing.enabled);
+		Assert.True(m.transform.up.y > 0.99f);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TurtleLaunchesWhatBouncesOffItAndSlimeSpreadsOnlyAtRest() {
+		Make<Turtle>().gameObject.AddComponent<BoxCollider2D>();
+		CircleCollider2D ball = Body<CircleCollider2D>("ball", 0, 2, 1);
+		ball.sharedMaterial = new PhysicsMaterial2D { bounciness = 0.5f };
+		Slime sl = Body<Slime>("slime", 20, 0);
+		sl.retractionSpeed = sl.expandSpeed = 0.1f;
+		sl.topSlime = new GameObject("top"); sl.bottomSlime = new GameObject("bottom");
+		sl.topSlime.transform.localScale = sl.bottomSlime.transform.localScale = new Vector3(1, 0.5f, 1);
+		sl.transform.localScale = new Vector3(0.5f, 1, 1);
+
+		Host.Run(1f);
+		Assert.True(ball.transform.position.y > 5);
+		Assert.Equal(0, sl.topSlime.transform.localScale.y);
+		Assert.Equal(1, sl.bottomSlime.transform.localScale.y);
+		Assert.Equal(1, sl.transform.localScale.x);
+		sl.GetComponent<Rigidbody2D>().velocity = new Vector2(5, 0);
+		Host.Run(0.2f);
+		Assert.Equal(0.5f, sl.topSlime.transform.localScale.y, 3);
+		Assert.Equal(0.5f, sl.transform.localScale.x, 3);
+		Assert.Empty(Host.Errors);
+	}
 }
