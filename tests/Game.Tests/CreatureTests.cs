@@ -484,4 +484,51 @@ public class CreatureTests : Stage {
 		Assert.Equal(0.5f, sl.transform.localScale.x, 3);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void MineOnlyBlinksAndBeepsAtAModerateBumpAndIgnoresLightBodies() {
+		FlingMovement fish = Fish(-3, 0);
+		Mine mine = Body<Mine>("Mine", 0, 0);
+		mine.parent = new GameObject("MineGroup");
+		mine.transform.parent = mine.parent.transform;
+		CircleCollider2D shell = With<CircleCollider2D>(mine); SpriteRenderer sr = With<SpriteRenderer>(mine);
+		AudioSource au = With<AudioSource>(mine);
+		mine.beep = new AudioClip(); sr.sprite = mine.mineRegular = new Sprite(); mine.mineFlashing = new Sprite();
+		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(35, 0);
+		CircleCollider2D pebble = Body<CircleCollider2D>("pebble", 3, 0);
+		pebble.GetComponent<Rigidbody2D>().mass = 0.05f;
+		pebble.GetComponent<Rigidbody2D>().velocity = new Vector2(-40, 0);
+
+		Assert.True(Seen(1f, () => sr.sprite == mine.mineFlashing));
+		Assert.Contains(mine.beep, au.played);
+		Assert.True(sr.enabled && shell.enabled);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void HiddenCreaturesAreLeftAloneAndShowAgainExceptTheirExceptions() {
+		FlingMovement fish = Fish(-3, 0);
+		ShockReciever shock = With<ShockReciever>(fish); shock.auSo = fish.airstreamAS;
+		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+		EelMain eel = Make<EelMain>("Eel"); With<AudioSource>(eel);
+		ShockFX head = Part<ShockFX>("head", eel.gameObject, 0, 0, 1);
+		ShowHideReciever sh = With<ShowHideReciever>(eel);
+		SpriteRenderer skin = Make<SpriteRenderer>("skin", eel.gameObject), glow = Make<SpriteRenderer>("glow", eel.gameObject);
+		sh.EnableExceptions = new[] { glow };
+		With<ShockTrigger>(head).sh = sh;
+		PiranhaCatch jaws = Part<PiranhaCatch>("jaws", null, 3, 0, 1);
+		Host.Frame();
+		eel.SendMessage("HideSprites");
+		fish.SendMessage("HideSprites");
+
+		Host.Run(0.6f);
+		Assert.False(shock.isShocked);
+		Assert.False(fish.isDead);
+		Assert.False(skin.enabled || glow.enabled);
+		eel.SendMessage("ShowSprites");
+		Assert.False(sh.isHidden);
+		Assert.True(skin.enabled);
+		Assert.False(glow.enabled);
+		Assert.Empty(Host.Errors);
+	}
 }
