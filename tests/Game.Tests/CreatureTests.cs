@@ -166,10 +166,10 @@ public class CreatureTests : Stage {
 	public void ElectricEelShocksTheFishAtItsHeadFlashesForFiveSecondsAndStopsBodiesAtItsTail() {
 		FlingMovement fish = Fish(-3, 0);
 		ShockReciever shock = With<ShockReciever>(fish);
-		shock.auSo = fish.airstreamAS; shock.shockPS = Make<ParticleSystem>("sparks", fish.gameObject);
+		shock.auSo = Make<AudioSource>("zap", fish.gameObject); shock.shockPS = Make<ParticleSystem>("sparks", fish.gameObject);
 		SpriteRenderer skin = Make<SpriteRenderer>("skin", fish.gameObject);
 		fish.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
-		CircleCollider2D rock = Body<CircleCollider2D>("rock", -3, 5);
+		CircleCollider2D rock = Body<CircleCollider2D>("rock", -3, 20);
 		rock.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
 
 		EelMain eel = Make<EelMain>("Eel");
@@ -177,7 +177,7 @@ public class CreatureTests : Stage {
 		ShockFX head = Part<ShockFX>("head", eel.gameObject, 0, 0, 1);
 		EelHead eh = With<EelHead>(head); eh.eelMainScript = eel; eh.eyelidSR = Make<SpriteRenderer>("lid", head.gameObject);
 		With<ShockTrigger>(head).sh = With<ShowHideReciever>(eel);
-		ShockFX tail = Part<ShockFX>("tail", eel.gameObject, 0, 5, 1);
+		ShockFX tail = Part<ShockFX>("tail", eel.gameObject, 0, 20, 1);
 		With<ElectricEel>(tail);
 		foreach (ShockFX fx in new[] { head, tail }) {
 			fx.bodySR = With<SpriteRenderer>(fx);
@@ -193,10 +193,12 @@ public class CreatureTests : Stage {
 		Assert.True(shock.isShocked);
 		Assert.NotEqual(Color.white, skin.color);
 		Assert.True(rock.GetComponent<Rigidbody2D>().velocity.magnitude < 1);
+		Host.Run(0.2f);
+		Assert.True(fish.GetComponent<Rigidbody2D>().velocity.magnitude > 30);
 
-		Host.Run(2.5f);
+		Host.Run(2.3f);
 		Assert.False(shock.isShocked);
-		Assert.True(fish.GetComponent<Rigidbody2D>().velocity.magnitude > 20);
+		Assert.Equal(3, shock.auSo.played.Count);
 		Assert.Equal(30, shock.shockPS.emitted);
 		Assert.Equal(Color.white, skin.color);
 		Host.Run(2.5f);
@@ -387,9 +389,9 @@ public class CreatureTests : Stage {
 		Host.Run(5f);
 		Assert.False(trash.GetComponent<CircleCollider2D>().enabled);
 		Assert.True(Alpha(trash) < 1);
-		Assert.True(spike.ps.emitted >= 1);
 		Host.Run(1f);
 		Assert.True(trash == null);
+		Assert.True(spike.ps.emitted >= 1);
 		Assert.Empty(Host.Errors);
 	}
 
