@@ -1,0 +1,69 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+public class PlayTests : Stage {
+	readonly ITestOutputHelper o;
+	public PlayTests(ITestOutputHelper o) { this.o = o; }
+
+	static PlayScene Play(string mode = "Main") {
+		Scenes.Register();
+		Application.LoadLevel(mode);
+		Host.Frame();
+		return Scenes.Current;
+	}
+
+	static bool Resting(FlingMovement f) { return f.isGrounded && f.GetComponent<Rigidbody2D>().velocity.magnitude < 0.5f; }
+	static void Until(System.Func<bool> done, int frames = 1000) { for (int t = 0; t < frames && !done(); t++) Host.Frame(); }
+
+	static Vector3 Centre { get { return new Vector3(Screen.width / 2, Screen.height / 2, 0); } }
+
+	static void Drag(Vector2 d) {
+		Host.MousePosition = Centre;
+		Host.MouseHeld = true;
+		for (int k = 1; k <= 10; k++) { Host.MousePosition = Centre + (Vector3)(d * (k / 10f)); Host.Frame(); }
+	}
+
+	static GameObject Finger() { return GameObject.Find("TutorialFinger(Clone)"); }
+
+	[Fact]
+	public void IdleFishGetsTheTutorialFingerThenADragStretchesAndFlingsItAgainstTheDragWithTheCameraFollowing() {
+		PlayScene s = Play();
+		FlingMovement f = s.fish;
+		Rigidbody2D rb = f.GetComponent<Rigidbody2D>();
+		Until(() => Resting(f));
+		Until(() => Finger() != null);
+		GameObject finger = Finger();
+		TrailRenderer trail = finger.GetComponent<TutorialFinger>().fingerTip.GetComponent<TrailRenderer>();
+		Until(() => trail.time == 2f, 300);
+		Assert.True(Vector2.Distance(trail.transform.position, f.transform.position) < 2f);
+		Until(() => finger == null, 300);
+		Assert.True(finger == null);
+		Host.MousePosition = Centre;
+		Host.MouseHeld = true;
+		Host.Frame();
+		Assert.True(f.dragStarted);
+		Assert.True(f.lineRend.enabled);
+		Assert.True(f.selCircle.GetComponent<SpriteRenderer>().material.color.a > 0.9f);
+		Drag(new Vector2(-300, -200));
+		int stretch = f.spDisplay.stretchPercentage;
+		Assert.Equal(100, stretch);
+		Assert.Equal("100 %", f.spDisplay.GetComponent<Text>().text);
+		Vector2 ring = f.touchInd.GetComponent<RectTransform>().anchorMin;
+		Assert.True(ring.x < 0.5f && ring.y < 0.5f && f.touchInd.transform.eulerAngles.z > 0);
+		Assert.True(Camera.main.orthographicSize > s.cam.minZoom);
+		Vector3 cam = s.cam.transform.position;
+		Host.MouseHeld = false;
+		Host.Frame();
+		Vector2 v = rb.velocity;
+		Assert.True(Vector2.Dot(v.normalized, new Vector2(300, 200).normalized) > 0.99f);
+		Assert.Equal(f.flingSpeed * stretch * 0.02f, v.magnitude, 0);
+		Assert.False(f.lineRend.enabled);
+		Host.Run(2f);
+		Assert.True(s.cam.transform.position.x > cam.x + 5 && s.cam.transform.position.y > cam.y + 5);
+
+		Assert.Empty(Host.Errors);
+	}
+}
