@@ -66,4 +66,61 @@ public class PlayTests : Stage {
 
 		Assert.Empty(Host.Errors);
 	}
+
+	static octopus Octopus() {
+		octopus oc = Make<octopus>("Octopus");
+		oc.tag = "Octopus";
+		oc.gameObject.AddComponent<Animator>();
+		oc.flag = new GameObject("Flag");
+		oc.trophy = new GameObject("Trophy");
+		return oc;
+	}
+
+	static void Fling(FlingMovement f, Vector2 d) {
+		Until(() => Resting(f));
+		Drag(d);
+		Host.MouseHeld = false;
+		Host.Run(3f);
+	}
+
+	[Fact]
+	public void LevelModeCountsDownTheDistanceAndPassingZeroSavesTheNextLevelShowsItsObstaclesAndWavesTheOctopusAndLevel50EndsTheGame() {
+		PlayScene s = Play();
+		octopus oc = Octopus();
+		FlingMovement f = s.fish;
+		Host.Frame();
+		Assert.Equal("480", s.score.scoreText.text);
+		Fling(f, new Vector2(-150, -100));
+		Assert.Equal(500 - Mathf.RoundToInt(f.transform.position.x), int.Parse(s.score.scoreText.text));
+		f.transform.position = new Vector3(505, 3, 0);
+		Host.Frame();
+		Assert.Equal(1, s.score.currentLevel);
+		Assert.Equal("1", s.score.levelText.text);
+		s.gsc.maxLevel = 0;
+		s.gsc.Load();
+		Assert.Equal(1, s.gsc.maxLevel);
+		Assert.True(oc.GetComponent<Animator>().GetBool("wave"));
+		Assert.True(s.checkpoint.gameObject.activeSelf);
+		Host.Run(2.1f);
+		Assert.Equal("RockIcon(Clone)", s.checkpoint.newPrefabTarget1.GetChild(0).name);
+		Assert.Equal(0, s.checkpoint.newPrefabTarget2.childCount);
+		Host.Run(5f);
+		Assert.False(s.checkpoint.gameObject.activeSelf);
+
+		s.gsc.maxLevel = 50;
+		s.gsc.Save();
+		s = Play();
+		int starfish = s.gsc.starfishCount;
+		s.fish.transform.position = new Vector3(505, 3, 0);
+		Host.Run(1f);
+		Assert.Equal(starfish + 500, s.gsc.starfishCount);
+		Assert.Equal("0", s.score.scoreText.text);
+		Assert.True(s.fader.GetComponent<RawImage>().color.a > 0.5f);
+		Host.Run(0.6f);
+		Assert.Equal("EndScene", Application.loadedLevelName);
+		s.gsc.Load();
+		Assert.Equal(0, s.gsc.maxLevel);
+		Assert.Equal(starfish + 500, s.gsc.starfishCount);
+		Assert.Empty(Host.Errors);
+	}
 }
