@@ -123,4 +123,31 @@ public class PlayTests : Stage {
 		Assert.Equal(starfish + 500, s.gsc.starfishCount);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void EndlessModeCountsTheDistanceWavesTheOctopusPastTheHighScoreAndShowsAndSavesTheNewHighScoreOnDeath() {
+		PlayScene s = Play("Endless");
+		s.gsc.endlessHighScore = 40;
+		s.gsc.Save();
+		s = Play("Endless");
+		octopus oc = Octopus();
+		FlingMovement f = s.fish;
+		Host.Frame();
+		Assert.Equal("20", s.score.scoreText.text);
+		Assert.Equal("40", s.score.levelText.text);
+		Assert.False(oc.GetComponent<Animator>().GetBool("wave"));
+		Fling(f, new Vector2(-150, -100));
+		int score = Mathf.RoundToInt(f.transform.position.x);
+		Assert.Equal(score.ToString(), s.score.scoreText.text);
+		Assert.Equal(score.ToString(), s.score.levelText.text);
+		Assert.True(oc.GetComponent<Animator>().GetBool("wave"));
+		f.SendMessage("Kill");
+		Host.Run(0.1f);
+		Assert.True(s.checkpoint.gameObject.activeSelf);
+		Assert.Equal("New Highscore!", s.checkpoint.checkpointText.text);
+		s.gsc.endlessHighScore = 0;
+		s.gsc.Load();
+		Assert.Equal(score, s.gsc.endlessHighScore);
+		Assert.Empty(Host.Errors);
+	}
 }
