@@ -8,8 +8,10 @@ public class PlayTests : Stage {
 	readonly ITestOutputHelper o;
 	public PlayTests(ITestOutputHelper o) { this.o = o; }
 
-	static PlayScene Play(string mode = "Main") {
-		Scenes.Register();
+	bool registered;
+	PlayScene Play(string mode = "Main") {
+		if (!registered) Scenes.Register();
+		registered = true;
 		Application.LoadLevel(mode);
 		Host.Frame();
 		return Scenes.Current;
@@ -148,6 +150,84 @@ public class PlayTests : Stage {
 		s.gsc.endlessHighScore = 0;
 		s.gsc.Load();
 		Assert.Equal(score, s.gsc.endlessHighScore);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void FishDroppedOnTheSeaUrchinDiesWithADeadFaceAndTheGameOverPanelCountsAndSavesTheDeathThenASeventhDeathGetsThePresent() {
+		PlayScene s = Play();
+		FlingMovement f = s.fish;
+		Host.Run(0.5f);
+		f.transform.position = new Vector3(230, 12, 0);
+		Until(() => f.isDead, 100);
+		Assert.True(f.isDead);
+		Assert.True(f.deadEyeLeft.activeSelf && f.deadMouth.activeSelf && !f.normalMouth.activeSelf && !f.irisGroup.activeSelf);
+		Host.Run(0.1f);
+		Assert.True(s.fader.GetComponent<RawImage>().color.r > 0);
+		Assert.False(s.gui.gameOverPanel.gameObject.activeSelf);
+		Host.Run(1.5f);
+		Assert.True(s.gui.gameOverPanel.gameObject.activeSelf);
+		Assert.Equal(1, s.gsc.numberOfDeaths);
+		s.gsc.numberOfDeaths = 0;
+		s.gsc.Load();
+		Assert.Equal(1, s.gsc.numberOfDeaths);
+		Assert.True(s.gameOver.fullscreenButton.activeSelf);
+		TipTextGroup tips = s.gameOver.tipText.GetComponent<TipTextGroup>();
+		Assert.NotEqual(tips.gameObject.activeSelf, s.gameOver.AndroidPromotion.activeSelf);
+		if (tips.gameObject.activeSelf) Assert.StartsWith("A free present is waiting", tips.tipText.text);
+		Assert.True(s.gameOver.PresentGroup.activeSelf);
+		Assert.Equal("Win new items", s.gui.gambleText.text);
+		s.gui.SendMessage("ShowPolaroid");
+		Assert.True(s.gui.gameOverPanel.GetComponent<Animator>().GetBool("showPolaroid"));
+
+		s = Play();
+		s.gsc.numberOfDeaths = 6;
+		s.fish.SendMessage("Kill");
+		Host.Run(1.6f);
+		Assert.True(s.gui.pachinkoWinPanel.gameObject.activeSelf);
+		Assert.True(s.pachinkoWin.presentOyster.activeSelf);
+		Assert.False(s.gui.gameOverPanel.gameObject.activeSelf);
+		Assert.Equal(6, s.gsc.numberOfDeaths);
+		Assert.Empty(Host.Errors);
+	}
+
+	static GameObject Hazard(string tag, bool trigger, float y = 3) {
+		GameObject h = new GameObject(tag) { tag = tag };
+		h.transform.position = new Vector3(20, y, 0);
+		h.AddComponent<CircleCollider2D>().isTrigger = trigger;
+		return h;
+	}
+
+	[Fact]
+	public void EachHazardKillsTheFishThroughItsOwnContact() {
+		System.Func<System.Action, FlingMovement> with = place => {
+			FlingMovement f = Play().fish;
+			Host.Frame();
+			place();
+			Host.Run(0.1f);
+			return f;
+		};
+		Assert.True(with(() => Hazard("Stalagmite", true)).isDead);
+		Assert.True(with(() => Hazard("Scenery", false)).isDead);
+		Assert.True(with(() => Hazard("Shark", false)).isDead);
+		Assert.True(with(() => Hazard("Explosion", true).AddComponent<SpriteRenderer>().gameObject.AddComponent<Explosion>()).isDead);
+		foreach (bool deadly in new[] { false, true }) {
+			FlingMovement fish = with(() => { });
+			GameObject st = Hazard("RadioactiveStone", false, 10);
+			st.AddComponent<Rigidbody2D>();
+			st.AddComponent<AudioSource>();
+			st.AddComponent<RadioactiveStone>().stoneParticles = Make<ParticleSystem>("StoneParticles");
+			st.GetComponent<RadioactiveStone>().stoneParticles.gameObject.AddComponent<Renderer>();
+			Host.Frame();
+			if (deadly) st.SendMessage("EnableParticles");
+			Host.Run(1f);
+			Assert.Equal(deadly, fish.isDead);
+		}
+		FlingMovement inRadiation = with(() => Hazard("Radiation", true).AddComponent<Radiation>());
+		Host.Run(2.8f);
+		Assert.False(inRadiation.isDead);
+		Host.Run(0.2f);
+		Assert.True(inRadiation.isDead);
 		Assert.Empty(Host.Errors);
 	}
 }
