@@ -220,7 +220,7 @@ namespace UnityEngine {
 					now[key] = trigger;
 					string phase = touching.ContainsKey(key) ? "Stay" : "Enter";
 					if (trigger) {
-						messages.Add(() => { Send(a, false, "OnTrigger" + phase + "2D", b); Send(b, false, "OnTrigger" + phase + "2D", a); });
+						messages.Add(() => { Send(a, "OnTrigger" + phase + "2D", b); Send(b, "OnTrigger" + phase + "2D", a); });
 						continue;
 					}
 					Vector2 va = ra != null ? ra.velocity : Vector2.zero, vb = rb != null ? rb.velocity : Vector2.zero;
@@ -231,15 +231,15 @@ namespace UnityEngine {
 					}
 					Collision2D ca = new Collision2D { collider = b, rigidbody = rb, relativeVelocity = vb - va, contacts = new[] { new ContactPoint2D { point = p, normal = n, collider = b, otherCollider = a } } };
 					Collision2D cb = new Collision2D { collider = a, rigidbody = ra, relativeVelocity = va - vb, contacts = new[] { new ContactPoint2D { point = p, normal = -n, collider = a, otherCollider = b } } };
-					messages.Add(() => { Send(a, true, "OnCollision" + phase + "2D", ca); Send(b, true, "OnCollision" + phase + "2D", cb); });
+					messages.Add(() => { Send(a, "OnCollision" + phase + "2D", ca); Send(b, "OnCollision" + phase + "2D", cb); });
 				}
 			foreach (var gone in touching.Where(t => !now.ContainsKey(t.Key)).ToList()) {
 				Collider2D a = gone.Key.Item1, b = gone.Key.Item2;
 				if (!Live().Contains(a) || !Live().Contains(b)) continue;
-				if (gone.Value) messages.Add(() => { Send(a, false, "OnTriggerExit2D", b); Send(b, false, "OnTriggerExit2D", a); });
+				if (gone.Value) messages.Add(() => { Send(a, "OnTriggerExit2D", b); Send(b, "OnTriggerExit2D", a); });
 				else messages.Add(() => {
-					Send(a, true, "OnCollisionExit2D", new Collision2D { collider = b, rigidbody = b.attachedRigidbody, contacts = new ContactPoint2D[0] });
-					Send(b, true, "OnCollisionExit2D", new Collision2D { collider = a, rigidbody = a.attachedRigidbody, contacts = new ContactPoint2D[0] });
+					Send(a, "OnCollisionExit2D", new Collision2D { collider = b, rigidbody = b.attachedRigidbody, contacts = new ContactPoint2D[0] });
+					Send(b, "OnCollisionExit2D", new Collision2D { collider = a, rigidbody = a.attachedRigidbody, contacts = new ContactPoint2D[0] });
 				});
 			}
 			touching.Clear();
@@ -257,11 +257,12 @@ namespace UnityEngine {
 			body.velocity = v - normal * ((1 + e) * vn);
 		}
 
-		static void Send(Collider2D c, bool toBody, string message, object arg) {
+		// as in the engine, a compound collider's trigger and collision messages also reach its Rigidbody2D's object
+		static void Send(Collider2D c, string message, object arg) {
 			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
 			Host.Deliver(c.gameObject, message, arg);
 			Rigidbody2D body = c.attachedRigidbody;
-			if (toBody && body != null && body.gameObject != c.gameObject) Host.Deliver(body.gameObject, message, arg);
+			if (body != null && body.gameObject != c.gameObject) Host.Deliver(body.gameObject, message, arg);
 		}
 	}
 }
