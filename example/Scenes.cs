@@ -222,7 +222,9 @@ public static class Scenes {
 		fishGo.transform.position = new Vector3(20, 3, 0);
 		Rigidbody2D body = fishGo.AddComponent<Rigidbody2D>();
 		body.drag = 0.1f;
-		CircleCollider2D bodyCollider = fishGo.AddComponent<CircleCollider2D>();
+		// the Player-tagged body collider sits on a child: pickups and catchers read its parent's Rigidbody2D
+		CircleCollider2D bodyCollider = Add<CircleCollider2D>("Body", fishGo.transform, "Player");
+		bodyCollider.transform.localPosition = Vector3.zero;
 		bodyCollider.radius = 2;
 		bodyCollider.sharedMaterial = new PhysicsMaterial2D();
 		fishGo.AddComponent<Animator>();
@@ -233,7 +235,8 @@ public static class Scenes {
 		fl.guiEvents = gui;
 		fl.sF = s.fader;
 		fl.bodyCollider = bodyCollider;
-		fl.bodyTransform = Add<SpriteRenderer>("Body", fishGo.transform).transform;
+		fl.bodyTransform = bodyCollider.transform;
+		bodyCollider.gameObject.AddComponent<SpriteRenderer>();
 		fl.sprite = fl.bodyTransform.GetComponent<SpriteRenderer>();
 		fl.tail = Obj("Tail", fishGo.transform).transform;
 		fl.airstreamAS = Add<AudioSource>("Airstream", fishGo.transform);
