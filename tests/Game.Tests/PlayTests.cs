@@ -230,4 +230,30 @@ public class PlayTests : Stage {
 		Assert.True(inRadiation.isDead);
 		Assert.Empty(Host.Errors);
 	}
+
+	static Starfish Pickup(string name, CollectibleType type, Vector3 at) {
+		GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(AudioSource)) { tag = "Starfish" };
+		go.transform.position = at;
+		go.AddComponent<Rigidbody2D>().gravityScale = 0;
+		go.AddComponent<CircleCollider2D>().isTrigger = true;
+		Starfish st = go.AddComponent<Starfish>();
+		st.type = type;
+		st.starParticles = Make<ParticleSystem>("Stars", go);
+		st.starParticles.gameObject.AddComponent<Renderer>();
+		st.glitterParticles = Make<ParticleSystem>("Glitter", go);
+		return st;
+	}
+
+	[Fact]
+	public void StarfishTouchedByTheFishFliesToTheCounterAndCountsOne() {
+		PlayScene s = Play();
+		Host.Frame();
+		Starfish st = Pickup("Starfish", CollectibleType.starfish, new Vector3(20, 4, 0));
+		Host.Frame();
+		Assert.Equal(201, s.gsc.starfishCount);
+		Assert.Equal(Camera.main.transform, st.transform.parent);
+		Until(() => !st.GetComponent<SpriteRenderer>().enabled, 500);
+		Assert.Equal("201", s.score.starfishText.text);
+		Assert.Empty(Host.Errors);
+	}
 }
