@@ -111,8 +111,16 @@ namespace UnityEngine {
 		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { played.Add(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
+		// as in the engine: a temporary "One shot audio" object plays the clip and is destroyed when it ends
+		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) {
+			if (c == null) return;
+			GameObject g = new GameObject("One shot audio");
+			g.transform.position = position;
+			AudioSource a = g.AddComponent<AudioSource>();
+			a.clip = c; a.volume = volume; a.Play();
+			Object.Destroy(g, c.length);
+		}
 	}
 
 	public class ParticleSystem : Component {
