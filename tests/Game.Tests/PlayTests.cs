@@ -244,16 +244,77 @@ public class PlayTests : Stage {
 		return st;
 	}
 
+	static GameObject Body<T>(string name, Vector3 at, float gravity = 1) where T : Component {
+		GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(AudioSource));
+		go.transform.position = at;
+		go.AddComponent<Rigidbody2D>().gravityScale = gravity;
+		go.AddComponent<T>();
+		return go;
+	}
+
+	static ParticleSystem Particles(GameObject parent) {
+		ParticleSystem ps = Make<ParticleSystem>("Particles", parent);
+		ps.gameObject.AddComponent<Renderer>();
+		return ps;
+	}
+
+	static Starfish Pickup(string name, Vector3 at) {
+		GameObject go = Body<CircleCollider2D>(name, at, 0);
+		go.GetComponent<Collider2D>().isTrigger = true;
+		Starfish st = go.AddComponent<Starfish>();
+		st.starParticles = Particles(go);
+		st.glitterParticles = Particles(go);
+		return st;
+	}
+
+	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+	static bool Bell(AudioClip c) { return Object.FindObjectsOfType<AudioSource>().Any(a => a.name == "One shot audio" && a.clip == c); }
+
 	[Fact]
-	public void StarfishTouchedByTheFishFliesToTheCounterAndCountsOne() {
+	public void CollectedStarfishAndOysterPearlsFlyToTheCounterAndCountAndABrokenCrateDropsStarfishAndTrash() {
 		PlayScene s = Play();
 		Host.Frame();
-		Starfish st = Pickup("Starfish", CollectibleType.starfish, new Vector3(20, 4, 0));
+		s.score.starfishBell = new AudioClip { length = 1 };
+		s.gsc.starfishCount = 99;
+		s.score.UpdateStarfishCount(false);
+		Starfish st = Pickup("Starfish", new Vector3(20, 4, 0));
 		Host.Frame();
-		Assert.Equal(201, s.gsc.starfishCount);
+		Assert.Equal(100, s.gsc.starfishCount);
 		Assert.Equal(Camera.main.transform, st.transform.parent);
 		Until(() => !st.GetComponent<SpriteRenderer>().enabled, 500);
-		Assert.Equal("201", s.score.starfishText.text);
+		Assert.Equal("100", s.score.starfishText.text);
+		Assert.True(Bell(s.score.starfishBell));
+
+		Starfish pearl = Pickup("bluePearl", Vector3.zero);
+		pearl.type = CollectibleType.pearl;
+		Oyster oy = Body<CircleCollider2D>("Oyster", new Vector3(100, 3, 0), 0).AddComponent<Oyster>();
+		oy.GetComponent<Rigidbody2D>().isKinematic = true;
+		oy.GetComponent<Collider2D>().isTrigger = true;
+		oy.anim = oy.gameObject.AddComponent<Animator>();
+		oy.pearlChance = 100;
+		oy.pearl = Host.Prefab(pearl.gameObject);
+		oy.pearlPosition = oy.exitPoint = oy.transform;
+		Host.Run(0.3f);
+		Assert.Equal(1, Count("bluePearl(Clone)"));
+		s.fish.transform.position = new Vector3(100, 6, 0);
+		Host.Run(1f);
+		Assert.Equal(100 + 210, s.gsc.starfishCount);
+
+		GameObject crate = Body<BoxCollider2D>("Crate", new Vector3(150, 110, 0));
+		crate.GetComponent<BoxCollider2D>().size = new Vector2(4, 4);
+		Crate c = crate.AddComponent<Crate>();
+		c.dustPS = c.smallSplinterPS = c.mediumSplinterPS = c.largeSplinterPS = Particles(crate);
+		c.starfishChance = 100;
+		c.starfish = Host.Prefab(Pickup("Starfish", Vector3.zero).gameObject);
+		c.trashObjects.Add(Host.Prefab(Body<BoxCollider2D>("Trash", Vector3.zero)));
+		c.trashObjects[0].AddComponent<Trash>();
+		Host.Run(5f);
+		Assert.Equal(2, c.health);
+		crate.transform.position = new Vector3(150, 110, 0);
+		Host.Run(5f);
+		Assert.False(crate.GetComponent<SpriteRenderer>().enabled);
+		Assert.InRange(Count("Starfish(Clone)"), 2, 3);
+		Assert.InRange(Count("Trash(Clone)"), 2, 5);
 		Assert.Empty(Host.Errors);
 	}
 }
