@@ -317,4 +317,49 @@ public class PlayTests : Stage {
 		Assert.InRange(Count("Trash(Clone)"), 2, 5);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void BubblesRiseFromHolesAndAheadOfTheFishAndTouchingOneInflatesTheFish() {
+		PlayScene s = Play();
+		GameObject bubble = new GameObject("Bubble");
+		GameObject body = Body<CircleCollider2D>("bubbleBody", Vector3.zero, 0);
+		body.tag = "bubble";
+		body.transform.parent = bubble.transform;
+		body.GetComponent<CircleCollider2D>().enabled = false;
+		Bubble b = body.AddComponent<Bubble>();
+		b.parent = bubble;
+		b.upSpeed = 5;
+		b.IgnoreCollisonDelay = 0;
+		Host.Prefab(bubble);
+		BubbleHole hole = Make<BubbleHole>("BubbleHole");
+		hole.transform.position = new Vector3(300, -1, 0);
+		hole.bubble = bubble;
+		hole.minBubbles = 3; hole.maxBubbles = 4;
+		hole.minBubbleDelay = hole.maxBubbleDelay = 0.1f;
+		hole.minBurstDelay = hole.maxBurstDelay = 5;
+		BubbleGeneration gen = Make<BubbleGeneration>();
+		gen.bubble = bubble;
+		gen.cameraTransform = s.cam.transform;
+		gen.playerTransform = s.fish.transform;
+		gen.score = s.score;
+		gen.firstBubbleLevel = 0;
+		s.score.maxLevel = 50;
+		Host.Run(1f);
+		int holeBubbles = hole.transform.childCount;
+		Assert.True(holeBubbles >= 3);
+		Assert.True(hole.transform.GetChild(0).GetChild(0).position.y > 1);
+
+		GameObject touched = (GameObject)Object.Instantiate(bubble, new Vector3(20, 8, 0), Quaternion.identity);
+		s.fish.transform.position = new Vector3(20, 14, 0);
+		Host.Run(1f);
+		Assert.Equal(0, touched.transform.childCount);
+		Assert.True(s.fish.GetComponent<Animator>().GetFloat("Inflate") > 0);
+		Assert.True(s.fish.GetComponent<Rigidbody2D>().mass < 1);
+
+		Fling(s.fish, new Vector2(-150, -100));
+		Transform[] ahead = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Bubble(Clone)" && t.parent == null && t != touched.transform).ToArray();
+		Assert.NotEmpty(ahead);
+		Assert.All(ahead, t => Assert.True(t.position.x > s.fish.transform.position.x + 10));
+		Assert.Empty(Host.Errors);
+	}
 }
