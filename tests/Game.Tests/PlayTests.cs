@@ -362,4 +362,17 @@ public class PlayTests : Stage {
 		Assert.All(ahead, t => Assert.True(t.position.x > s.fish.transform.position.x + 10));
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void FishDroppedOnTheFloorComesToRestOnItAndIsGrounded() {
+		FlingMovement f = Play().fish;
+		f.transform.position = new Vector3(20, 20, 0);
+		Host.Run(0.5f);
+		Assert.False(f.isGrounded);
+		Host.Run(3f);
+		Assert.True(Resting(f));
+		Assert.InRange(f.transform.position.y, 2f, 3.3f);
+		Assert.True(f.bounceClouds.emitted > 0);
+		Assert.Empty(Host.Errors);
+	}
 }
