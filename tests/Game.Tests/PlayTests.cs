@@ -2,11 +2,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PlayTests : Stage {
-	readonly ITestOutputHelper o;
-	public PlayTests(ITestOutputHelper o) { this.o = o; }
 
 	bool registered;
 	PlayScene Play(string mode = "Main") {
@@ -65,7 +62,6 @@ public class PlayTests : Stage {
 		Assert.False(f.lineRend.enabled);
 		Host.Run(2f);
 		Assert.True(s.cam.transform.position.x > cam.x + 5 && s.cam.transform.position.y > cam.y + 5);
-
 		Assert.Empty(Host.Errors);
 	}
 
@@ -154,7 +150,7 @@ public class PlayTests : Stage {
 	}
 
 	[Fact]
-	public void FishDroppedOnTheSeaUrchinDiesWithADeadFaceAndTheGameOverPanelCountsAndSavesTheDeathThenASeventhDeathGetsThePresent() {
+	public void FishTouchingTheSeaUrchinDiesWithADeadFaceAndTheGameOverPanelCountsAndSavesTheDeathThenASeventhDeathGetsThePresent() {
 		PlayScene s = Play();
 		FlingMovement f = s.fish;
 		Host.Run(0.5f);
@@ -216,8 +212,7 @@ public class PlayTests : Stage {
 			GameObject st = Hazard("RadioactiveStone", false, 10);
 			st.AddComponent<Rigidbody2D>();
 			st.AddComponent<AudioSource>();
-			st.AddComponent<RadioactiveStone>().stoneParticles = Make<ParticleSystem>("StoneParticles");
-			st.GetComponent<RadioactiveStone>().stoneParticles.gameObject.AddComponent<Renderer>();
+			st.AddComponent<RadioactiveStone>().stoneParticles = Particles(st);
 			Host.Frame();
 			if (deadly) st.SendMessage("EnableParticles");
 			Host.Run(1f);
@@ -229,19 +224,6 @@ public class PlayTests : Stage {
 		Host.Run(0.2f);
 		Assert.True(inRadiation.isDead);
 		Assert.Empty(Host.Errors);
-	}
-
-	static Starfish Pickup(string name, CollectibleType type, Vector3 at) {
-		GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(AudioSource)) { tag = "Starfish" };
-		go.transform.position = at;
-		go.AddComponent<Rigidbody2D>().gravityScale = 0;
-		go.AddComponent<CircleCollider2D>().isTrigger = true;
-		Starfish st = go.AddComponent<Starfish>();
-		st.type = type;
-		st.starParticles = Make<ParticleSystem>("Stars", go);
-		st.starParticles.gameObject.AddComponent<Renderer>();
-		st.glitterParticles = Make<ParticleSystem>("Glitter", go);
-		return st;
 	}
 
 	static GameObject Body<T>(string name, Vector3 at, float gravity = 1) where T : Component {
@@ -345,8 +327,7 @@ public class PlayTests : Stage {
 		gen.firstBubbleLevel = 0;
 		s.score.maxLevel = 50;
 		Host.Run(1f);
-		int holeBubbles = hole.transform.childCount;
-		Assert.True(holeBubbles >= 3);
+		Assert.True(hole.transform.childCount >= 3);
 		Assert.True(hole.transform.GetChild(0).GetChild(0).position.y > 1);
 
 		GameObject touched = (GameObject)Object.Instantiate(bubble, new Vector3(20, 8, 0), Quaternion.identity);
