@@ -258,7 +258,7 @@ namespace UnityEngine {
 			body.velocity = v - normal * ((1 + e) * vn);
 		}
 
-		// to the collider's object, and to its body's object when that is another (a compound body)
+		// as in the engine, a compound collider's trigger and collision messages also reach its Rigidbody2D's object
 		static void Send(Collider2D c, string message, object arg) {
 			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
 			Host.Deliver(c.gameObject, message, arg);
