@@ -7,7 +7,6 @@ namespace UnityEngine {
 	public class RectTransform : Transform {
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 	}
@@ -32,7 +31,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent {
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) { listeners.Add(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 }
@@ -44,12 +42,10 @@ namespace UnityEngine.UI {
 	}
 	public class Text : Graphic {
 		public string text = "";
-		public int fontSize = 14;
 	}
 	public class Image : Graphic {
 		public Sprite sprite;
 		public Sprite overrideSprite;
-		public float fillAmount = 1f;
 	}
 	public class RawImage : Graphic {
 		public Texture texture;

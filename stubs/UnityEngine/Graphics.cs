@@ -52,7 +52,6 @@ namespace UnityEngine {
 	public class SpriteRenderer : Renderer {
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class MeshRenderer : Renderer { }
 	public class LineRenderer : Renderer {
@@ -77,18 +76,12 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-		public readonly HashSet<string> triggers = new HashSet<string>();
 		public string playing;
 		public float speed = 1f;
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-		public void SetTrigger(string name) { triggers.Add(name); }
-		public void ResetTrigger(string name) { triggers.Remove(name); }
 		public void Play(string stateName) { playing = stateName; }
 		public void Play(string stateName, int layer) { playing = stateName; }
 		public void StopPlayback() { playing = null; }
@@ -100,15 +93,12 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool isPlaying { get; private set; }
 		/// <summary>Every clip this source was asked to play, in order (nothing is heard).</summary>
 		public readonly List<AudioClip> played = new List<AudioClip>();
 		public void Play() { isPlaying = clip != null; played.Add(clip); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { played.Add(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { played.Add(c); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
@@ -127,7 +117,6 @@ namespace UnityEngine {
 		public bool enableEmission = true;
 		public float emissionRate = 10f;
 		public float startSpeed = 5f;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
 		/// <summary>How many particles were emitted by Emit (nothing is simulated).</summary>
 		public int emitted;

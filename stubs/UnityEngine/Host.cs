@@ -194,8 +194,6 @@ namespace UnityEngine {
 
 		// ---- Invoke ----
 		internal static void AddInvoke(MonoBehaviour b, string name, float time) { invokes.Add(Tuple.Create(b, name, time)); }
-		internal static bool IsInvoking(MonoBehaviour b, string name) { return invokes.Any(i => i.Item1 == b && i.Item2 == name); }
-		internal static void CancelInvoke(MonoBehaviour b, string name) { invokes.RemoveAll(i => i.Item1 == b && (name == null || i.Item2 == name)); }
 		// what comes due now runs; an Invoke made while these run (even with time 0) waits for the next frame
 		static void RunInvokes() {
 			foreach (var due in invokes.Where(i => i.Item3 <= Time.time).OrderBy(i => i.Item3).ToList()) {

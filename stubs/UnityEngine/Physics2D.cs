@@ -10,7 +10,6 @@ namespace UnityEngine {
 
 	public class PhysicsMaterial2D : Object {
 		public float bounciness;
-		public float friction = 0.4f;
 	}
 
 	public class Rigidbody2D : Component {
@@ -38,8 +37,6 @@ namespace UnityEngine {
 		public void AddTorque(float t) { if (!isKinematic) { sleeping = false; torque += t; } }
 		public void Sleep() { sleeping = true; v = Vector2.zero; w = 0; }
 		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public bool IsAwake() { return !sleeping; }
 
 		internal void Integrate(float dt) {
 			Vector2 f = force; float t = torque;
@@ -118,11 +115,7 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.transform; } }
 	}
 
-	public class Joint2D : Behaviour {
-		public Rigidbody2D connectedBody;
-	}
-	public class HingeJoint2D : Joint2D {
-		public Vector2 anchor;
+	public class HingeJoint2D : Behaviour {
 		public Vector2 connectedAnchor;
 	}
 

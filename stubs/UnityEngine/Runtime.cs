@@ -18,8 +18,6 @@ namespace UnityEngine {
 
 	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0 }
 
-	public struct Touch { }
-
 	public static class Input {
 		public static Vector3 mousePosition { get { return Host.MousePosition; } }
 		public static int touchCount { get { return Host.TouchCount; } }
@@ -30,7 +28,6 @@ namespace UnityEngine {
 		}
 		public static bool GetButton(string name) { return GetAxis(name) != 0f; }
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && Host.MouseHeld; }
 	}
 
 	public static class SleepTimeout {
@@ -51,10 +48,7 @@ namespace UnityEngine {
 
 	public class Camera : Behaviour {
 		public TransparencySortMode transparencySortMode;
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public Color backgroundColor = Color.black;
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 		public static Camera main {
 			get {
@@ -71,10 +65,6 @@ namespace UnityEngine {
 			Vector3 c = transform.position;
 			return new Vector3((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f, (p.y - c.y) / (2f * orthographicSize) + 0.5f, p.z - c.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 p) {
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
 	}
 
 	public class AsyncOperation : YieldInstruction {
@@ -86,7 +76,6 @@ namespace UnityEngine {
 	public static class Application {
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
-		public static bool isWebPlayer { get { return true; } }
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static void LoadLevel(int index) { Host.RequestLevel(Host.SceneName(index)); }
 		public static AsyncOperation LoadLevelAsync(string name) { Host.RequestLevel(name); return new AsyncOperation { level = name }; }
@@ -130,13 +119,10 @@ namespace UnityEngine {
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { Load(); int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { Load(); strings.Remove(key); ints[key] = value; Save(); }
-		public static bool HasKey(string key) { Load(); return strings.ContainsKey(key) || ints.ContainsKey(key); }
-		public static void DeleteAll() { Load(); strings.Clear(); ints.Clear(); Save(); }
 	}
 
 	public static class Debug {
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

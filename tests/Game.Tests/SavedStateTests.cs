@@ -19,7 +19,6 @@ public class SavedStateTests : Stage {
 
 		first.starfishCount = 321;
 		first.Save();
-		PlayerPrefs.GetString("BaseData");
 
 		GameStateControl second = StartGameState();
 		Assert.Equal(321, second.starfishCount);
