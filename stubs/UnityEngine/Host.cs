@@ -29,7 +29,6 @@ namespace UnityEngine {
 		/// <summary>Calls the game made to its hosting page (Application.ExternalCall/ExternalEval), as the page receives them.</summary>
 		public static readonly List<string> ExternalCalls = new List<string>();
 		public static bool QuitRequested;
-		public static event Action<string> SceneLoaded;
 
 		// Input as the host sets it
 		public static Vector3 MousePosition;
@@ -78,7 +77,6 @@ namespace UnityEngine {
 			int index = builders.FindIndex(b => b.Key == name);
 			Application.loadedLevelName = name; Application.loadedLevel = index;
 			Console.WriteLine("[scene] " + name);
-			if (SceneLoaded != null) SceneLoaded(name);
 			if (index < 0) Console.WriteLine("[scene] no builder for scene " + name);
 			else builders[index].Value();
 		}
