@@ -148,8 +148,8 @@ namespace UnityEngine {
 			b.onEnableSent = false;
 			Call(b, "OnDisable");
 		}
-		/// <summary>Sends Awake and OnEnable to the scene's components that have not had them yet.</summary>
-		public static void Flush() {
+		// Awake and OnEnable to the scene's components that have not had them yet
+		static void Flush() {
 			foreach (Behaviour b in Live()) if (!b.awoken || (b.enabled && !b.onEnableSent)) Activate(b);
 		}
 		static void StartPending() {

@@ -229,7 +229,7 @@ namespace UnityEngine {
 				}
 			foreach (var gone in touching.Where(t => !now.ContainsKey(t.Key)).ToList()) {
 				Collider2D a = gone.Key.Item1, b = gone.Key.Item2;
-				if (!Live().Contains(a) || !Live().Contains(b)) continue;
+				if (!all.Contains(a) || !all.Contains(b)) continue;
 				if (gone.Value) messages.Add(() => { Send(a, "OnTriggerExit2D", b); Send(b, "OnTriggerExit2D", a); });
 				else messages.Add(() => {
 					Send(a, "OnCollisionExit2D", new Collision2D { collider = b, rigidbody = b.attachedRigidbody, contacts = new ContactPoint2D[0] });
