@@ -116,7 +116,7 @@ namespace UnityEngine {
 
 		// ---- scene bookkeeping ----
 		internal static void Register(GameObject g) { scene.Add(g); }
-		internal static List<GameObject> SceneObjects() { return scene.Where(g => !g.destroyed).ToList(); }
+		internal static List<GameObject> ActiveObjects() { return scene.Where(g => g.activeInHierarchy).ToList(); }
 		internal static IEnumerable<GameObject> Hierarchy(GameObject g) {
 			yield return g;
 			foreach (Transform c in g.transform.children.ToList()) foreach (GameObject d in Hierarchy(c.gameObject)) yield return d;
@@ -125,7 +125,7 @@ namespace UnityEngine {
 			return (children ? Hierarchy(g) : new[] { g }).SelectMany(o => o.components.OfType<Behaviour>()).Where(b => !b.destroyed).ToList();
 		}
 		static IEnumerable<Behaviour> Live() {
-			return SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>().ToList()).Where(b => !b.destroyed);
+			return ActiveObjects().SelectMany(g => g.components.OfType<Behaviour>().ToList()).Where(b => !b.destroyed);
 		}
 		internal static void ReplaceTransform(GameObject g, Transform t) {
 			Transform old = g.transform;
@@ -307,7 +307,7 @@ namespace UnityEngine {
 
 		// as the engine's serializer does: a serialized string, list, array or serializable class is never null
 		internal static void FillSerialized(object o, int depth) {
-			if (depth > 7 || (o.GetType().Namespace ?? "").StartsWith("UnityEngine")) return;
+			if (depth > 7 || IsEngine(o.GetType())) return;
 			foreach (FieldInfo f in Serialized(o.GetType(), false)) {
 				Type t = f.FieldType;
 				if (f.GetValue(o) != null) continue;
@@ -322,6 +322,7 @@ namespace UnityEngine {
 			}
 		}
 
+		static bool IsEngine(Type t) { return (t.Namespace ?? "").StartsWith("UnityEngine"); }
 		static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Transform), typeof(Behaviour), typeof(MonoBehaviour) };
 		static IEnumerable<FieldInfo> Serialized(Type t, bool engine) {
 			for (Type x = t; x != null && !engineBases.Contains(x); x = x.BaseType)
@@ -330,8 +331,7 @@ namespace UnityEngine {
 						yield return f;
 		}
 		static void CopyFields(object from, object to, Dictionary<object, object> map) {
-			bool engine = from.GetType().Namespace != null && from.GetType().Namespace.StartsWith("UnityEngine");
-			foreach (FieldInfo f in Serialized(from.GetType(), engine)) f.SetValue(to, Map(f.GetValue(from), map));
+			foreach (FieldInfo f in Serialized(from.GetType(), IsEngine(from.GetType()))) f.SetValue(to, Map(f.GetValue(from), map));
 		}
 		static object Map(object v, Dictionary<object, object> map) {
 			if (v == null || v is string || v.GetType().IsValueType || v is Delegate) return v;

@@ -30,17 +30,16 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.ScheduleDestroy(obj, Time.time + t); }
 
 		public static Object FindObjectOfType(Type type) {
-			return Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c));
+			return Host.ActiveObjects().SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static T[] FindObjectsOfType<T>() where T : Object {
-			return Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray();
+			return Host.ActiveObjects().SelectMany(g => g.components).OfType<T>().Where(c => !c.destroyed).ToArray();
 		}
 	}
 
@@ -115,9 +114,9 @@ namespace UnityEngine {
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+			return Host.ActiveObjects().Where(g => g.tag == tag).ToArray();
 		}
-		public static GameObject Find(string name) { return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
+		public static GameObject Find(string name) { return Host.ActiveObjects().FirstOrDefault(g => g.name == name); }
 	}
 
 	public class Component : Object {

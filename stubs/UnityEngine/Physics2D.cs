@@ -134,7 +134,7 @@ namespace UnityEngine {
 		internal static void Reset() { touching.Clear(); gravity = new Vector2(0, -9.81f); }
 
 		static List<Collider2D> Live() {
-			return Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
+			return Host.ActiveObjects().SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
 		}
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) {
@@ -194,7 +194,7 @@ namespace UnityEngine {
 
 		/// <summary>One fixed step: bodies move, then contacts are found, resolved and reported.</summary>
 		internal static void Step(float dt) {
-			foreach (GameObject g in Host.SceneObjects().Where(g => g.activeInHierarchy))
+			foreach (GameObject g in Host.ActiveObjects())
 				foreach (Rigidbody2D rb in g.components.OfType<Rigidbody2D>().ToList()) rb.Integrate(dt);
 
 			List<Collider2D> all = Live();

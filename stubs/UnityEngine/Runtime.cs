@@ -52,7 +52,7 @@ namespace UnityEngine {
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 		public static Camera main {
 			get {
-				return Host.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+				return Host.ActiveObjects().Where(g => g.tag == "MainCamera")
 					.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 			}
 		}
