@@ -24,7 +24,6 @@ namespace Endless2DTerrain {
 
 	public class PrefabPool {
 		public readonly List<GameObject> Objects = new List<GameObject>();
-		public void Add(GameObject go) { Objects.Add(go); }
 		public void Remove(GameObject go) { Objects.Remove(go); }
 	}
 
