@@ -28,7 +28,7 @@ public static class Program {
 		Host.Reset();
 		Scenes.Register();
 		Application.LoadLevel(0);
-		Host.Run(0.5f);
+		Host.Run(1.2f);
 		PlayScene s = Scenes.Current;
 		if (s == null) { Console.Error.WriteLine("the title loaded no play scene"); return 1; }
 		Console.WriteLine("mode {0}, level {1}, starfish {2}, deaths {3}", Application.loadedLevelName, s.score.currentLevel, s.gsc.starfishCount, s.gsc.numberOfDeaths);

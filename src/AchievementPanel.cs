@@ -19,7 +19,7 @@ public class AchievementPanel : MonoBehaviour {
 	}
 
 	void UserLoggedIn() {
-		statusText.text = "Signed in as " + gsc.signedInUserName;
+		statusText.text = "Signed in as " + Social.localUser.userName;
 	}
 
 	void LoginFailed() {

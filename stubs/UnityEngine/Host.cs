@@ -19,6 +19,7 @@ namespace UnityEngine {
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
 		static string pendingLevel;
+		static int pendingFrames;
 		static float fixedAccumulator;
 		internal static bool inFrame;
 
@@ -29,6 +30,8 @@ namespace UnityEngine {
 		/// <summary>Calls the game made to its hosting page (Application.ExternalCall/ExternalEval), as the page receives them.</summary>
 		public static readonly List<string> ExternalCalls = new List<string>();
 		public static bool QuitRequested;
+		// frames an async scene load takes in the background (about a second), the current scene running meanwhile
+		internal const int AsyncLoadFrames = 50;
 
 		// Input as the host sets it
 		public static Vector3 MousePosition;
@@ -66,9 +69,10 @@ namespace UnityEngine {
 		public static void AddScene(string name, Action builder) { builders.Add(new KeyValuePair<string, Action>(name, builder)); }
 		internal static string SceneName(int index) { return index >= 0 && index < builders.Count ? builders[index].Key : "#" + index; }
 
-		internal static void RequestLevel(string name) {
+		internal static void RequestLevel(string name, int frames = 0) {
 			pendingLevel = name;
-			if (!inFrame) LoadPending();
+			pendingFrames = frames;
+			if (!inFrame && frames == 0) LoadPending();
 		}
 		static void LoadPending() {
 			string name = pendingLevel; pendingLevel = null;
@@ -111,7 +115,7 @@ namespace UnityEngine {
 				foreach (var d in destroyQueue.Where(d => d.Item2 <= Time.time).ToList()) { destroyQueue.Remove(d); DestroyNow(d.Item1); }
 				keysDown.Clear();
 			} finally { inFrame = false; }
-			if (pendingLevel != null) LoadPending();
+			if (pendingLevel != null && pendingFrames-- <= 0) LoadPending();
 		}
 
 		// ---- scene bookkeeping ----

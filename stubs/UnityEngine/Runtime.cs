@@ -78,7 +78,7 @@ namespace UnityEngine {
 		public static int loadedLevel { get; internal set; } = -1;
 		public static void LoadLevel(string name) { Host.RequestLevel(name); }
 		public static void LoadLevel(int index) { Host.RequestLevel(Host.SceneName(index)); }
-		public static AsyncOperation LoadLevelAsync(string name) { Host.RequestLevel(name); return new AsyncOperation { level = name }; }
+		public static AsyncOperation LoadLevelAsync(string name) { Host.RequestLevel(name, Host.AsyncLoadFrames); return new AsyncOperation { level = name }; }
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Host.SceneName(index)); }
 		public static void ExternalCall(string functionName, params object[] args) {
 			Page(functionName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a is string ? JsonSerializer.Serialize(a) : Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture))) + ")");

@@ -60,13 +60,17 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		Assert.NotEqual("", PlayerPrefs.GetString("BaseData"));
 		Assert.False(title.clickToStartText.enabled);
 		Assert.Equal("Loading", title.loadingText.text);
+		Host.Run(0.4f);
+		Assert.Equal("Loading.", title.loadingText.text);
+		Assert.Equal("Title", Application.loadedLevelName);
+		Host.Run(0.7f);
 		Assert.Equal("Main", Application.loadedLevelName);
 
 		Application.LoadLevel("Endless");
 		Host.Frame();
 		Scenes.Current.gsc.Save();
 		Application.LoadLevel(0);
-		Host.Frame();
+		Host.Run(1.1f);
 		Assert.Equal("Endless", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}
@@ -140,6 +144,10 @@ public class StartAndOnlineTests : Stage, IDisposable {
 			Assert.NotEqual(next, Application.loadedLevelName);
 			Host.Run(0.2f);
 			Assert.Equal("Loading", sc.loadingText.text);
+			Host.Run(0.4f);
+			Assert.Equal("Loading.", sc.loadingText.text);
+			Assert.NotEqual(next, Application.loadedLevelName);
+			Host.Run(0.6f);
 			Assert.Equal(next, Application.loadedLevelName);
 			Host.Frame();
 		}
@@ -160,7 +168,7 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.Equal("Boom", s.ngPanel.medalText.text);
 		for (int i = 0; i < 150; i++) {
-			if (s.ngPanel.img.texture == null) System.Threading.Thread.Sleep(2); // the file loads on another thread
+			if (s.ngPanel.img.texture == null) System.Threading.Thread.Sleep(20); // the file loads on another thread
 			Host.Frame();
 		}
 		Assert.Equal(new byte[] { 1, 2, 3 }, ((Texture2D)s.ngPanel.img.texture).data);
@@ -218,6 +226,12 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		Host.Run(1.1f);
 		Assert.Equal("Signed in as Ann", s.achievements.statusText.text);
 		Assert.True(s.gsc.userWasLoggedInToGP && s.gsc.UserIsAuthenticated());
+		Application.LoadLevel("Main");
+		Host.Frame();
+		s = Scenes.Current;
+		s.gui.gameObject.SendMessage("DisplayAchievements");
+		Host.Run(1.1f);
+		Assert.Equal("Signed in as Ann", s.achievements.statusText.text);
 		string shown = Shown(s.gsc);
 		Assert.Contains("achievements of Ann", shown);
 		Assert.Contains("leaderboards of Ann", shown);
