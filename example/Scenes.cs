@@ -1,10 +1,11 @@
 /*
  * The scenes the game loads, built in code in place of the engine's scene files: the title (index 0),
- * "Main" and "Endless". Each holds what its scripts look up, wired as they look it up; blank
+ * "Main", "Endless", "Pachinko", "SceneChanger" and "EndScene". Each holds what its scripts look up, wired as they look it up; blank
  * placeholders stand in for art and sound.
  */
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,11 +34,15 @@ public static class Scenes {
 		Host.AddScene("Title", Title);
 		Host.AddScene("Main", () => Current = Play());
 		Host.AddScene("Endless", () => Current = Play());
+		Host.AddScene("Pachinko", () => Current = Pachinko());
+		Host.AddScene("SceneChanger", SceneChanger);
+		Host.AddScene("EndScene", EndScene);
 	}
 
 	static GameObject Obj(string name, Transform parent = null, string tag = "Untagged") {
 		GameObject go = new GameObject(name) { tag = tag };
 		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
 		return go;
 	}
 
@@ -49,6 +54,7 @@ public static class Scenes {
 	static T UI<T>(string name, Transform parent) where T : Component {
 		GameObject go = new GameObject(name, typeof(RectTransform), typeof(CanvasRenderer));
 		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
 		return go.AddComponent<T>();
 	}
 
@@ -56,6 +62,7 @@ public static class Scenes {
 	static Transform Panel(string name, Transform parent, bool withRect = false) {
 		GameObject go = withRect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
 		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
 		Rigidbody2D rb = go.AddComponent<Rigidbody2D>();
 		rb.gravityScale = 0;
 		rb.drag = 6;
@@ -71,7 +78,97 @@ public static class Scenes {
 		return sf;
 	}
 
+	// an item slot that wears the current item of its type
+	static DisplayItem Slot(string name, Transform parent, UnlockableType type, GameStateControl gsc) {
+		DisplayItem d = Add<DisplayItem>(name, parent);
+		d.type = type;
+		d.gsc = gsc;
+		return d;
+	}
+
+	// a pearl the present oyster gives: a pickup of type pearl that flies to the counter
+	static GameObject Pearl(string name) {
+		Starfish p = Add<Starfish>(name);
+		p.type = CollectibleType.pearl;
+		p.gameObject.AddComponent<SpriteRenderer>();
+		p.gameObject.AddComponent<AudioSource>();
+		p.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+		p.starParticles = Add<ParticleSystem>("Stars", p.transform);
+		p.glitterParticles = Add<ParticleSystem>("Glitter", p.transform);
+		foreach (ParticleSystem ps in new[] { p.starParticles, p.glitterParticles }) ps.gameObject.AddComponent<Renderer>();
+		return Host.Prefab(p.gameObject);
+	}
+
+	static Transform Spot(string name, float x, float y, Transform parent = null) {
+		Transform t = Obj(name, parent).transform;
+		t.position = new Vector3(x, y, 0);
+		return t;
+	}
+
+	// the play scene plus the camera's tour targets and three prize bins: trigger columns at x = 40, 70, 100
+	public static PlayScene Pachinko() {
+		PlayScene s = Play();
+		s.cam.pachinkoTarget1 = Spot("PachinkoTarget1", 40, 25);
+		s.cam.pachinkoTarget2 = Spot("PachinkoTarget2", 55, 25);
+		s.cam.pachinkoTarget4 = Spot("PachinkoTarget4", 40, 10);
+		PrizeSpawner ps = Add<PrizeSpawner>("PrizeSpawner");
+		ps.gsc = s.gsc;
+		ps.score = s.score;
+		ps.guiEvents = s.gui;
+		ps.itemText = UI<Text>("ItemText", s.gui.pachinkoWinPanel);
+		Transform win = Spot("PrizeWinTarget", 0, 0, s.gui.pachinkoWinPanel);
+		Transform[] spots = new Transform[3];
+		for (int i = 0; i < 3; i++) {
+			Transform holder = Add<Animator>("Prize" + (i + 1)).transform;
+			PrizeTarget t = Add<PrizeTarget>("PrizeSpot", holder);
+			t.ps = ps;
+			t.prizeNumber = i + 1;
+			t.prizeWinTarget = win;
+			BoxCollider2D c = t.gameObject.AddComponent<BoxCollider2D>();
+			c.isTrigger = true;
+			c.size = new Vector2(4, 100);
+			holder.position = new Vector3(40 + 30 * i, 0, 0);
+			spots[i] = t.transform;
+		}
+		ps.ps1 = spots[0];
+		ps.ps2 = spots[1];
+		ps.ps3 = spots[2];
+		return s;
+	}
+
+	// the mode-switch screen
+	static void SceneChanger() {
+		Current = null;
+		Transform canvas = UI<Canvas>("Canvas", null).transform;
+		SceneChange sc = Add<SceneChange>("SceneChange");
+		sc.gameModeText = UI<Text>("GameMode", canvas);
+		sc.loadingText = UI<Text>("Loading", canvas);
+	}
+
+	// the end of level mode: the cutscene's fish drops a weight, then the canvas shows its texts
+	static void EndScene() {
+		Current = null;
+		Add<Camera>("Main Camera", null, "MainCamera");
+		EndCanvas end = Add<EndCanvas>("EndCanvas");
+		end.displayText = UI<Text>("Text", end.transform);
+		end.Texts = new List<string> { "You reached the end of the sea.", "Thank you for playing!", "The end." };
+		Cutscene cut = Add<Cutscene>("Cutscene");
+		cut.canvas = end;
+		CutsceneFish fish = Add<CutsceneFish>("Fish");
+		fish.gameObject.AddComponent<Animator>();
+		cut.fish = fish.gameObject;
+		cut.clouds = Add<ParticleSystem>("Clouds");
+		cut.jumpClouds = Add<ParticleSystem>("JumpClouds");
+		GameObject w = Placeholder("Weight");
+		w.AddComponent<Rigidbody2D>();
+		w.AddComponent<weight>();
+		w.transform.localScale = new Vector3(0.1f, 0.1f, 1);
+		fish.weight = w;
+		fish.weightPosition = Spot("WeightPosition", 2, 3);
+	}
+
 	static void Title() {
+		Current = null;
 		Transform canvas = UI<Canvas>("Canvas", null).transform;
 		Title title = Add<Title>("Title");
 		title.gsc = Add<GameStateControl>("Scene Scripts", null, "SceneScripts");
@@ -89,6 +186,8 @@ public static class Scenes {
 		s.gsc = scripts.AddComponent<GameStateControl>();
 		s.score = scripts.AddComponent<Score>();
 		s.restart = scripts.AddComponent<SceneRestart>();
+		foreach (FieldInfo f in typeof(GameStateControl).GetFields())
+			if (f.FieldType == typeof(GameObject)) f.SetValue(s.gsc, Placeholder(f.Name));
 
 		// terrain with a few prefab rules
 		s.terrain = Add<TerrainDisplayer>("TerrainDisplayer", null, "TerrainDisplayer");
@@ -145,6 +244,7 @@ public static class Scenes {
 		s.gameOver.AndroidPromotion = Obj("AndroidPromotion", gui.gameOverPanel);
 		s.gameOver.AdPromotion = Obj("AdPromotion", gui.gameOverPanel);
 		s.gameOver.fullscreenButton = UI<Button>("FullscreenButton", gui.gameOverPanel).gameObject;
+		s.gameOver.fullscreenButton.AddComponent<FullscreenButton>();
 		s.gameOver.backButton = UI<Button>("BackButton", gui.gameOverPanel).gameObject;
 		s.gameOver.WinGroup = Obj("WinGroup", gui.gameOverPanel);
 		s.gameOver.PresentGroup = Obj("PresentGroup", gui.gameOverPanel);
@@ -159,6 +259,7 @@ public static class Scenes {
 		gui.gamblePachinkoButton = UI<Button>("GamblePachinkoButton", gui.pachinkoPanel);
 		gui.gamblePachinkoButton.gameObject.AddComponent<Animator>();
 		gui.pachinkoWinPanel = Panel("PachinkoWinPanel", canvas);
+		gui.pachinkoWinPanel.position = new Vector3(-120, 0, 0);
 		PachinkoWin win = s.pachinkoWin = gui.pachinkoWinPanel.gameObject.AddComponent<PachinkoWin>();
 		win.gsc = s.gsc;
 		win.gui = gui;
@@ -170,14 +271,33 @@ public static class Scenes {
 		win.PresentReturnButton = UI<Button>("PresentReturnButton", gui.pachinkoWinPanel);
 		win.NotificationButton = UI<Button>("NotificationButton", gui.pachinkoWinPanel);
 		win.NotificationButton.gameObject.AddComponent<Image>();
+		win.notificationEnabledButtonImage = new Sprite();
+		win.notificationDisabledButtonImage = new Sprite();
 		win.consolationPriceText = UI<Text>("ConsolationPrice", gui.pachinkoWinPanel);
 		win.textTop = UI<Text>("TextTop", gui.pachinkoWinPanel);
 		win.textBottom = UI<Text>("TextBottom", gui.pachinkoWinPanel);
 		gui.gamblePachinkoWinButton = UI<Button>("GamblePachinkoWinButton", gui.pachinkoWinPanel);
+		PresentOyster oyster = win.presentOyster.AddComponent<PresentOyster>();
+		oyster.gsc = s.gsc;
+		oyster.topText = win.textTop;
+		oyster.bottomText = win.textBottom;
+		oyster.anim = Add<Animator>("OysterBody", oyster.transform);
+		oyster.anim.gameObject.AddComponent<OysterBody>();
+		oyster.presentPosition = Obj("PresentPosition", oyster.transform).transform;
+		oyster.button1 = win.AdReturnButton;
+		oyster.button2 = win.PresentReturnButton;
+		oyster.button3 = win.NotificationButton;
+		oyster.pearl1 = Pearl("brownPearl");
+		oyster.pearl2 = Pearl("redPearl");
+		oyster.pearl3 = Pearl("greenPearl");
+		oyster.pearl4 = Pearl("bluePearl");
+		oyster.pearl5 = Pearl("blackPearl");
 
 		// inventory and achievements
 		gui.inventoryPanel = Panel("InventoryPanel", canvas);
+		gui.inventoryPanel.position = new Vector3(0, -120, 0);
 		gui.achievementPanel = Panel("AchievementPanel", canvas);
+		gui.achievementPanel.position = new Vector3(0, 120, 0);
 		s.achievements = gui.achievementPanel.gameObject.AddComponent<AchievementPanel>();
 		s.achievements.gsc = s.gsc;
 		s.achievements.statusText = UI<Text>("Status", gui.achievementPanel);
@@ -216,6 +336,8 @@ public static class Scenes {
 		touch.fadeInTime = 0.2f;
 		touch.fadeRegularTime = 0.5f;
 		touch.fadeOutTime = 0.2f;
+		touch.highlightColor = new Color(1, 1, 1, 0.9f);
+		touch.regularColor = new Color(1, 1, 1, 0.5f);
 
 		// the fish
 		GameObject fishGo = Obj("Fish", null, "Player");
@@ -224,7 +346,6 @@ public static class Scenes {
 		body.drag = 0.1f;
 		// the Player-tagged body collider sits on a child: pickups and catchers read its parent's Rigidbody2D
 		CircleCollider2D bodyCollider = Add<CircleCollider2D>("Body", fishGo.transform, "Player");
-		bodyCollider.transform.localPosition = Vector3.zero;
 		bodyCollider.radius = 2;
 		bodyCollider.sharedMaterial = new PhysicsMaterial2D();
 		fishGo.AddComponent<Animator>();
@@ -239,6 +360,12 @@ public static class Scenes {
 		bodyCollider.gameObject.AddComponent<SpriteRenderer>();
 		fl.sprite = fl.bodyTransform.GetComponent<SpriteRenderer>();
 		fl.tail = Obj("Tail", fishGo.transform).transform;
+		for (UnlockableType type = UnlockableType.Hat; type < UnlockableType.Consolation; type++) {
+			Slot("Worn" + type, fl.bodyTransform, type, s.gsc);
+			DisplayItem model = Slot(type.ToString(), gui.modelFish.transform, type, s.gsc);
+			model.ModelMode = true;
+			model.counterText = UI<Text>(type + "Counter", gui.inventoryPanel);
+		}
 		fl.airstreamAS = Add<AudioSource>("Airstream", fishGo.transform);
 		fl.lineRend = Add<LineRenderer>("DragLine", fishGo.transform);
 		fl.lineRend.enabled = false;
@@ -281,11 +408,12 @@ public static class Scenes {
 		eow.player = fishGo.transform;
 		eow.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(10, 200);
 		eow.transform.position = new Vector3(-10, 0, 0);
-		GameObject camGo = Obj("Main Camera", null, "MainCamera");
-		camGo.transform.position = new Vector3(40, 10, -10);
-		camGo.AddComponent<Camera>().orthographicSize = 30;
-		camGo.AddComponent<Animator>();
-		DynamicCamera cam = s.cam = camGo.AddComponent<DynamicCamera>();
+		// the camera rig: DynamicCamera and the shake Animator on the rig, the camera on its child
+		GameObject rig = Obj("CameraRig");
+		rig.AddComponent<Animator>();
+		Add<Camera>("Main Camera", rig.transform, "MainCamera").orthographicSize = 30;
+		rig.transform.position = new Vector3(40, 10, -10);
+		DynamicCamera cam = s.cam = rig.AddComponent<DynamicCamera>();
 		cam.player = fishGo;
 		cam.EOWCollider = eow.gameObject;
 		cam.guiEvents = gui;
@@ -299,6 +427,7 @@ public static class Scenes {
 		score.flMov = fl;
 		score.gsc = s.gsc;
 		score.sf = s.fader;
+		score.maxLevel = 50;
 		score.scoreText = UI<Text>("ScoreText", gui.scoreGroup.transform);
 		score.levelText = UI<Text>("LevelText", gui.scoreGroup.transform);
 		score.starfishText = UI<Text>("StarfishText", gui.starfishGroup.transform);

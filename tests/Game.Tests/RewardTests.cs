@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -8,50 +7,11 @@ using Xunit;
 
 public class RewardTests : Stage {
 
-	// loads a scene (registering the example's scenes and a pachinko scene first) with placeholder item prefabs
 	static PlayScene Load(string level) {
-		if (Application.loadedLevel < 0) { Scenes.Register(); Host.AddScene("Pachinko", Pachinko); }
+		if (Application.loadedLevel < 0) Scenes.Register();
 		Application.LoadLevel(level);
-		foreach (FieldInfo f in typeof(GameStateControl).GetFields())
-			if (f.FieldType == typeof(GameObject)) f.SetValue(Scenes.Current.gsc, Host.Prefab(new GameObject(f.Name)));
 		Host.Frame();
 		return Scenes.Current;
-	}
-
-	static Transform Spot(string name, float x, float y, GameObject parent = null) {
-		Transform t = Make<Transform>(name, parent);
-		t.position = new Vector3(x, y, 0);
-		return t;
-	}
-
-	// the play scene plus the camera's tour targets and three prize holders, trigger columns at x = 40, 70, 100
-	static void Pachinko() {
-		PlayScene s = Scenes.Current = Scenes.Play();
-		s.cam.pachinkoTarget1 = Spot("Target1", 40, 25);
-		s.cam.pachinkoTarget2 = Spot("Target2", 55, 25);
-		s.cam.pachinkoTarget4 = Spot("Target4", 40, 10);
-		PrizeSpawner ps = Make<PrizeSpawner>();
-		ps.gsc = s.gsc;
-		ps.score = s.score;
-		ps.guiEvents = s.gui;
-		ps.itemText = Make<Text>("ItemText", s.gui.pachinkoWinPanel.gameObject);
-		Transform win = Spot("PrizeWinTarget", 0, 0, s.gui.pachinkoWinPanel.gameObject);
-		Transform[] spots = new Transform[3];
-		for (int i = 0; i < 3; i++) {
-			GameObject holder = Make<Animator>("Prize" + (i + 1)).gameObject;
-			PrizeTarget t = Make<PrizeTarget>("PrizeSpot", holder);
-			t.ps = ps;
-			t.prizeNumber = i + 1;
-			t.prizeWinTarget = win;
-			BoxCollider2D c = t.gameObject.AddComponent<BoxCollider2D>();
-			c.isTrigger = true;
-			c.size = new Vector2(4, 100);
-			holder.transform.position = new Vector3(40 + 30 * i, 0, 0);
-			spots[i] = t.transform;
-		}
-		ps.ps1 = spots[0];
-		ps.ps2 = spots[1];
-		ps.ps3 = spots[2];
 	}
 
 	static void Fling(Vector2 drag) {
@@ -125,37 +85,7 @@ public class RewardTests : Stage {
 		Assert.Empty(Host.Errors);
 	}
 
-	static GameObject Pearl(string name) {
-		Starfish p = Make<Starfish>(name);
-		p.type = CollectibleType.pearl;
-		p.gameObject.AddComponent<SpriteRenderer>();
-		p.gameObject.AddComponent<AudioSource>();
-		p.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-		p.starParticles = Make<ParticleSystem>("Stars", p.gameObject);
-		p.starParticles.gameObject.AddComponent<Renderer>();
-		return Host.Prefab(p.gameObject);
-	}
-
-	// the present oyster on the win panel's "PresentOyster", with its animated body and five pearls
-	static PresentOyster Oyster(PlayScene s) {
-		PachinkoWin w = s.pachinkoWin;
-		PresentOyster o = w.presentOyster.AddComponent<PresentOyster>();
-		o.gsc = s.gsc;
-		o.topText = w.textTop;
-		o.bottomText = w.textBottom;
-		o.anim = Make<Animator>("OysterBody", o.gameObject);
-		o.anim.gameObject.AddComponent<OysterBody>();
-		o.presentPosition = Make<Transform>("PresentPosition", o.gameObject);
-		o.button1 = w.AdReturnButton;
-		o.button2 = w.PresentReturnButton;
-		o.button3 = w.NotificationButton;
-		o.pearl1 = Pearl("brownPearl");
-		o.pearl2 = Pearl("redPearl");
-		o.pearl3 = Pearl("greenPearl");
-		o.pearl4 = Pearl("bluePearl");
-		o.pearl5 = Pearl("blackPearl");
-		return o;
-	}
+	static PresentOyster Oyster(PlayScene s) { return s.pachinkoWin.presentOyster.GetComponent<PresentOyster>(); }
 
 	[Fact]
 	public void PresentOysterGivesAPresentSetsTheNextPresentTimeGrowsTheDelayAndSaves() {
@@ -281,10 +211,7 @@ public class RewardTests : Stage {
 
 	// the model fish's hat slot with its "n / m" counter; hats 5 and 6 unlocked besides "no hat" (1)
 	static DisplayItem Hat(PlayScene s) {
-		DisplayItem d = Make<DisplayItem>("Hat", s.gui.modelFish);
-		d.gsc = s.gsc;
-		d.ModelMode = true;
-		d.counterText = Make<Text>("HatCounter", s.gui.inventoryPanel.gameObject);
+		DisplayItem d = s.gui.modelFish.transform.Find("Hat").GetComponent<DisplayItem>();
 		s.gsc.UnlockedItems.AddRange(s.gsc.AllAvailableItems.FindAll(i => i.id == 5 || i.id == 6));
 		return d;
 	}

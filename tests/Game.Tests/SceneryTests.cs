@@ -23,23 +23,12 @@ public class SceneryTests : Stage {
 
 	[Fact]
 	public void EndSceneDropsTheWeightShowsEachTextFiveSecondsThenLoadsMain() {
-		MainCamera();
-		bool mainLoaded = false;
-		Host.AddScene("Main", () => mainLoaded = true);
-		EndCanvas canvas = Make<EndCanvas>("EndCanvas");
-		canvas.displayText = Make<Text>("Text");
-		canvas.Texts = new List<string> { "first", "second" };
-		Cutscene cut = Make<Cutscene>("Cutscene");
-		CutsceneFish fish = Make<CutsceneFish>("Fish");
-		Animator fishAnim = fish.gameObject.AddComponent<Animator>();
-		Rigidbody2D w = Make<Rigidbody2D>("Weight");
-		w.gameObject.AddComponent<weight>();
-		w.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-		fish.weight = Host.Prefab(w.gameObject);
-		fish.weightPosition = new GameObject("WeightPosition").transform;
-		fish.weightPosition.position = new Vector3(2, 3, 0);
-		cut.canvas = canvas; cut.fish = fish.gameObject;
-		cut.clouds = Make<ParticleSystem>("Clouds"); cut.jumpClouds = Make<ParticleSystem>("JumpClouds");
+		Scenes.Register();
+		Application.LoadLevel("EndScene");
+		EndCanvas canvas = Object.FindObjectOfType<EndCanvas>();
+		Cutscene cut = Object.FindObjectOfType<Cutscene>();
+		CutsceneFish fish = Object.FindObjectOfType<CutsceneFish>();
+		Animator fishAnim = fish.GetComponent<Animator>();
 		Host.Frame();
 
 		cut.SendMessage("TriggerFishAnim");
@@ -58,14 +47,13 @@ public class SceneryTests : Stage {
 		cut.SendMessage("Destroy");
 		Host.Frame();
 		Assert.False(cut);
-		Assert.Equal("first", canvas.displayText.text);
+		Assert.Equal(canvas.Texts[0], canvas.displayText.text);
 		Host.Run(2.1f);
 		Assert.Equal(1f, canvas.displayText.color.a);
 		Host.Run(3);
-		Assert.Equal("second", canvas.displayText.text);
+		Assert.Equal(canvas.Texts[1], canvas.displayText.text);
 		Assert.True(canvas.displayText.color.a < 0.5f);
-		Host.Run(5);
-		Assert.True(mainLoaded);
+		Host.Run(5 * canvas.Texts.Count - 5);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}

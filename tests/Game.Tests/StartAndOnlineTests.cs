@@ -135,9 +135,8 @@ public class StartAndOnlineTests : Stage, IDisposable {
 	public void ModeSwitchScreenNamesTheOtherModeAndLoadsItAfterOneSecond() {
 		Play("Main");
 		foreach (string next in new[] { "Endless", "Main" }) {
-			SceneChange sc = Make<SceneChange>();
-			sc.gameModeText = Make<Text>();
-			sc.loadingText = Make<Text>();
+			Scenes.Current.restart.SendMessage("SceneSwitch");
+			SceneChange sc = UnityEngine.Object.FindObjectOfType<SceneChange>();
 			Host.Frame();
 			Assert.Equal(next == "Endless" ? "Endless Mode" : "Level Mode", sc.gameModeText.text);
 			Host.Run(0.9f);
