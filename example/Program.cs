@@ -1,61 +1,104 @@
 /*
  * The start: does the engine's part for the game. It registers the scenes, starts at the title, which
- * loads the saved mode, and flings the fish once for each DX,DY given (the drag in screen pixels; the fish
- * flies the opposite way), printing where each fling ends.
- *   dotnet run --project example/Example.csproj -- [--data DIR] [DX,DY ...]
+ * loads the saved mode, then feeds the user's inputs in order, each followed by the frames it needs and
+ * one line on what the game shows:
+ *   DX,DY           a fling: the drag in screen pixels from the screen's centre (the fish flies the opposite way)
+ *   OBJECT.MESSAGE  a click (or an Animator event): the message the scene's button sends, to the object of that name
+ *   KEY             a key by its KeyCode name (R, P, C, F, Escape)
+ *   dotnet run --project example/Example.csproj -- [--data DIR] [INPUT ...]
  */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program {
 
 	public static int Main(string[] args) {
 		Host.DataPath = Path.Combine(Environment.CurrentDirectory, "GameData");
-		List<Vector2> flings = new List<Vector2>();
+		List<string> inputs = new List<string>();
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--data" && i + 1 < args.Length) Host.DataPath = args[++i];
-			else {
-				string[] d = args[i].Split(',');
-				if (d.Length != 2) { Console.Error.WriteLine("usage: [--data DIR] [DX,DY ...]"); return 2; }
-				flings.Add(new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)));
-			}
+			else inputs.Add(args[i]);
 		}
-		if (flings.Count == 0) flings.AddRange(new[] { new Vector2(-300, -200), new Vector2(-300, -150), new Vector2(-250, -250) });
+		if (inputs.Count == 0) inputs.AddRange(new[] { "-300,-200", "-300,-150", "-250,-250" });
 
 		Host.Reset();
 		Scenes.Register();
 		Application.LoadLevel(0);
-		Host.Run(1.2f);
+		Settle();
 		PlayScene s = Scenes.Current;
 		if (s == null) { Console.Error.WriteLine("the title loaded no play scene"); return 1; }
 		Console.WriteLine("mode {0}, level {1}, starfish {2}, deaths {3}", Application.loadedLevelName, s.score.currentLevel, s.gsc.starfishCount, s.gsc.numberOfDeaths);
 
-		for (int n = 0; n < flings.Count; n++) {
-			FlingMovement fish = s.fish;
-			for (int t = 0; t < 500 && !fish.isGrounded; t++) Host.Frame();
-			Vector3 press = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-			Host.MousePosition = press;
-			Host.MouseHeld = true;
-			for (int k = 1; k <= 10; k++) {
-				Host.MousePosition = press + (Vector3)(flings[n] * (k / 10f));
-				Host.Frame();
-			}
-			Host.MouseHeld = false;
-			Host.Run(4f);
-			Vector3 p = fish.transform.position;
-			Console.WriteLine("fling {0}: fish at ({1:F1}, {2:F1}), score {3}, level {4}, starfish {5}, {6}", n + 1, p.x, p.y,
-				s.score.scoreText.text, s.score.currentLevel, s.gsc.starfishCount, fish.isDead ? "dead" : fish.isGrounded ? "grounded" : "in the air");
-			if (fish.isDead) {
-				Host.Run(2f);
-				GUIEvents gui = s.gui;
-				Console.WriteLine("game over panel {0}: {1}, deaths {2}, tip \"{3}\"", gui.gameOverPanel.gameObject.activeSelf ? "shown" : "hidden",
-					gui.gambleText.text, s.gsc.numberOfDeaths, s.gameOver.tipText.GetComponent<TipTextGroup>().tipText.text);
-				break;
-			}
+		foreach (string input in inputs) {
+			if (Host.QuitRequested) break;
+			bool dead = Scenes.Current != null && Scenes.Current.fish.isDead;
+			string[] d = input.Split(',');
+			KeyCode key;
+			int dot = input.LastIndexOf('.');
+			if (d.Length == 2) Fling(new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)));
+			else if (Enum.TryParse(input, out key)) { Host.PressKey(key); Host.Frame(); }
+			else if (dot > 0 && GameObject.Find(input.Substring(0, dot)) != null) GameObject.Find(input.Substring(0, dot)).SendMessage(input.Substring(dot + 1));
+			else { Console.Error.WriteLine("no such input here: {0} (usage: [--data DIR] [DX,DY | OBJECT.MESSAGE | KEY ...])", input); return 2; }
+			Settle();
+			Report(input);
+			s = Scenes.Current;
+			if (s != null && s.fish.isDead && !dead && Shown(s.gui, s.gui.gameOverPanel))
+				Console.WriteLine("game over panel {0}: {1}, deaths {2}, tip \"{3}\"", s.gui.gameOverPanel.gameObject.activeSelf ? "shown" : "hidden",
+					s.gui.gambleText.text, s.gsc.numberOfDeaths, s.gameOver.tipText.GetComponent<TipTextGroup>().tipText.text);
 		}
 		return 0;
+	}
+
+	// presses the fish where it rests and drags it by d in ten frames, then lets go
+	static void Fling(Vector2 d) {
+		Vector3 press = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		Host.MousePosition = press;
+		Host.MouseHeld = true;
+		for (int k = 1; k <= 10; k++) {
+			Host.MousePosition = press + (Vector3)(d * (k / 10f));
+			Host.Frame();
+		}
+		Host.MouseHeld = false;
+	}
+
+	// runs the frames an input needs: until two seconds pass with no loading screen, end texts, moving fish, death or pachinko tour going on
+	static void Settle() {
+		for (int t = 0, calm = 0; t < 3000 && calm < 100 && !Host.QuitRequested; t++) {
+			Host.Frame();
+			calm = Busy() ? 0 : calm + 1;
+		}
+	}
+
+	static bool Busy() {
+		switch (Application.loadedLevelName) {
+			case "Title": case "SceneChanger": return true;
+			case "EndScene": return GameObject.Find("Cutscene") == null;
+		}
+		PlayScene s = Scenes.Current;
+		GUIEvents gui = s.gui;
+		return s.fish.isDead ? !gui.panelsDisplayed && !gui.pachinkoWinPanel.gameObject.activeSelf
+			: !s.fish.isGrounded || s.fish.GetComponent<Rigidbody2D>().velocity.magnitude > 0.5f || gui.pachinkoLocked && !gui.pachinkoPanel.gameObject.activeSelf;
+	}
+
+	// a panel is shown while it is active and on the canvas; flown out, it waits off screen
+	static bool Shown(GUIEvents gui, Transform panel) {
+		return panel.gameObject.activeInHierarchy && Vector2.Distance(panel.position, gui.transform.position) < 50;
+	}
+
+	static void Report(string input) {
+		PlayScene s = Scenes.Current;
+		if (s == null) { Console.WriteLine("{0}: {1}", input, Application.loadedLevelName); return; }
+		GameStateControl g = s.gsc;
+		FlingMovement f = s.fish;
+		GUIEvents gui = s.gui;
+		Transform[] panels = { gui.gameOverPanel, gui.pachinkoPanel, gui.pachinkoWinPanel, gui.inventoryPanel, gui.achievementPanel, gui.checkpointPanel, gui.pausePanel, gui.NGPanel };
+		Console.WriteLine("{0}: {1}, fish at ({2:F1}, {3:F1}) {4}, score {5}, level {6}, starfish {7}, worn {8}, panels: {9}", input, Application.loadedLevelName,
+			f.transform.position.x, f.transform.position.y, f.isDead ? "dead" : f.isGrounded ? "grounded" : "in the air", s.score.scoreText.text, s.score.currentLevel, g.starfishCount,
+			string.Join(" ", new[] { g.currentHatId, g.currentClothingId, g.currentGlassesId, g.currentBeardId, g.currentAccessoireId }),
+			string.Join(" ", panels.Where(p => Shown(gui, p)).Select(p => p.name).DefaultIfEmpty("none")));
 	}
 }

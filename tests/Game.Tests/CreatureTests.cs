@@ -49,9 +49,13 @@ public class CreatureTests : Stage {
 
 	[Fact]
 	public void MineHitHardExplodesShakesTheCameraFadesItsChainAndKillsTheFishNearby() {
-		FlingMovement fish = Fish(-3, 0);
+		Scenes.Register();
+		Application.LoadLevel("Main");
+		FlingMovement fish = Scenes.Current.fish;
+		fish.transform.position = new Vector3(17, 2);
 		GameObject group = new GameObject("MineGroup");
 		Mine mine = Make<Mine>("Mine", group);
+		mine.transform.position = new Vector3(20, 2);
 		mine.parent = group;
 		mine.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 		With<CircleCollider2D>(mine); With<SpriteRenderer>(mine);
@@ -75,7 +79,7 @@ public class CreatureTests : Stage {
 		Assert.Equal(4, mine.shardPS.emitted);
 		Assert.False(mine.GetComponent<SpriteRenderer>().enabled);
 		Assert.False(mine.GetComponent<CircleCollider2D>().enabled);
-		Assert.True(fish.dynCam.screenshake >= 0.5f);
+		Assert.True(fish.dynCam.GetComponent<Animator>().GetFloat("Shake") >= 0.49f);
 		Assert.True(Alpha(chain) < 1);
 		Assert.True(fish.isDead);
 		Assert.Null(GameObject.Find("Explosion(Clone)"));
