@@ -54,7 +54,7 @@ public static class Program {
 	}
 
 	// presses the fish where it rests and drags it by d in ten frames, then lets go
-	static void Fling(Vector2 d) {
+	public static void Fling(Vector2 d) {
 		Vector3 press = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		Host.MousePosition = press;
 		Host.MouseHeld = true;

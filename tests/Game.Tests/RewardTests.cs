@@ -14,17 +14,6 @@ public class RewardTests : Stage {
 		return Scenes.Current;
 	}
 
-	static void Fling(Vector2 drag) {
-		Vector3 press = new Vector3(Screen.width / 2, Screen.height / 2, 0);
-		Host.MousePosition = press;
-		Host.MouseHeld = true;
-		for (int k = 1; k <= 10; k++) {
-			Host.MousePosition = press + (Vector3)(drag * (k / 10f));
-			Host.Frame();
-		}
-		Host.MouseHeld = false;
-	}
-
 	static int[] Prizes(GameStateControl gsc) { return new[] { gsc.prize1Id, gsc.prize2Id, gsc.prize3Id }; }
 
 	static int Worn(GameStateControl gsc, UnlockableType type) {
@@ -51,7 +40,7 @@ public class RewardTests : Stage {
 		Assert.False(s.gui.pachinkoLocked);
 
 		UnlockableItem won = gsc.AllAvailableItems.Find(i => i.id == rolled[0]);
-		Fling(new Vector2(-300, -200));
+		Program.Fling(new Vector2(-300, -200));
 		Host.Run(2f);
 		if (won.type == UnlockableType.Consolation) Assert.True(gsc.starfishCount > 100);
 		else {
