@@ -1,7 +1,7 @@
 /*
  * The scenes the game loads, built in code in place of the engine's scene files: the title (index 0),
- * "Main", "Endless", "Pachinko", "SceneChanger" and "EndScene". Each holds what its scripts look up, wired as they look it up; blank
- * placeholders stand in for art and sound.
+ * "Main", "Endless", "Pachinko", "SceneChanger" and "EndScene". Each holds what its scripts look up,
+ * wired as they look it up; blank placeholders stand in for art and sound.
  */
 using System;
 using System.Collections.Generic;
@@ -99,14 +99,14 @@ public static class Scenes {
 		return Host.Prefab(p.gameObject);
 	}
 
-	static Transform Spot(string name, float x, float y, Transform parent = null) {
-		Transform t = Obj(name, parent).transform;
+	static Transform Spot(string name, float x, float y) {
+		Transform t = Obj(name).transform;
 		t.position = new Vector3(x, y, 0);
 		return t;
 	}
 
 	// the play scene plus the camera's tour targets and three prize bins: trigger columns at x = 40, 70, 100
-	public static PlayScene Pachinko() {
+	static PlayScene Pachinko() {
 		PlayScene s = Play();
 		s.cam.pachinkoTarget1 = Spot("PachinkoTarget1", 40, 25);
 		s.cam.pachinkoTarget2 = Spot("PachinkoTarget2", 55, 25);
@@ -116,7 +116,7 @@ public static class Scenes {
 		ps.score = s.score;
 		ps.guiEvents = s.gui;
 		ps.itemText = UI<Text>("ItemText", s.gui.pachinkoWinPanel);
-		Transform win = Spot("PrizeWinTarget", 0, 0, s.gui.pachinkoWinPanel);
+		Transform win = Obj("PrizeWinTarget", s.gui.pachinkoWinPanel).transform;
 		Transform[] spots = new Transform[3];
 		for (int i = 0; i < 3; i++) {
 			Transform holder = Add<Animator>("Prize" + (i + 1)).transform;
