@@ -39,16 +39,17 @@ public static class Program {
 			string[] d = input.Split(',');
 			KeyCode key;
 			int dot = input.LastIndexOf('.');
+			GameObject target = dot > 0 ? GameObject.Find(input.Substring(0, dot)) : null;
 			if (d.Length == 2) Fling(new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)));
-			else if (Enum.TryParse(input, out key)) { Host.PressKey(key); Host.Frame(); }
-			else if (dot > 0 && GameObject.Find(input.Substring(0, dot)) != null) GameObject.Find(input.Substring(0, dot)).SendMessage(input.Substring(dot + 1));
+			else if (Enum.TryParse(input, out key)) Host.PressKey(key);
+			else if (target != null) target.SendMessage(input.Substring(dot + 1));
 			else { Console.Error.WriteLine("no such input here: {0} (usage: [--data DIR] [DX,DY | OBJECT.MESSAGE | KEY ...])", input); return 2; }
 			Settle();
 			Report(input);
 			s = Scenes.Current;
 			if (s != null && s.fish.isDead && !dead && Shown(s.gui, s.gui.gameOverPanel))
-				Console.WriteLine("game over panel {0}: {1}, deaths {2}, tip \"{3}\"", s.gui.gameOverPanel.gameObject.activeSelf ? "shown" : "hidden",
-					s.gui.gambleText.text, s.gsc.numberOfDeaths, s.gameOver.tipText.GetComponent<TipTextGroup>().tipText.text);
+				Console.WriteLine("game over panel: {0}, deaths {1}, tip \"{2}\"", s.gui.gambleText.text, s.gsc.numberOfDeaths,
+					s.gameOver.tipText.GetComponent<TipTextGroup>().tipText.text);
 		}
 		return 0;
 	}
