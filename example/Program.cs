@@ -97,8 +97,10 @@ public static class Program {
 		FlingMovement f = s.fish;
 		GUIEvents gui = s.gui;
 		Transform[] panels = { gui.gameOverPanel, gui.pachinkoPanel, gui.pachinkoWinPanel, gui.inventoryPanel, gui.achievementPanel, gui.checkpointPanel, gui.pausePanel, gui.NGPanel };
-		Console.WriteLine("{0}: {1}, fish at ({2:F1}, {3:F1}) {4}, score {5}, level {6}, starfish {7}, worn {8}, panels: {9}", input, Application.loadedLevelName,
-			f.transform.position.x, f.transform.position.y, f.isDead ? "dead" : f.isGrounded ? "grounded" : "in the air", s.score.scoreText.text, s.score.currentLevel, g.starfishCount,
+		// a dead fish is removed five seconds after its death
+		string fish = f ? string.Format("fish at ({0:F1}, {1:F1}) {2}", f.transform.position.x, f.transform.position.y, f.isDead ? "dead" : f.isGrounded ? "grounded" : "in the air") : "fish removed";
+		Console.WriteLine("{0}: {1}, {2}, score {3}, level {4}, starfish {5}, worn {6}, panels: {7}", input, Application.loadedLevelName,
+			fish, s.score.scoreText.text, s.score.currentLevel, g.starfishCount,
 			string.Join(" ", new[] { g.currentHatId, g.currentClothingId, g.currentGlassesId, g.currentBeardId, g.currentAccessoireId }),
 			string.Join(" ", panels.Where(p => Shown(gui, p)).Select(p => p.name).DefaultIfEmpty("none")));
 	}

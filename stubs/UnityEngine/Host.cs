@@ -76,7 +76,7 @@ namespace UnityEngine {
 		}
 		static void LoadPending() {
 			string name = pendingLevel; pendingLevel = null;
-			foreach (GameObject g in scene.ToList()) if (g.transform.parent == null) DestroyNow(g);
+			foreach (GameObject g in scene.ToList()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
 			destroyQueue.Clear();
 			int index = builders.FindIndex(b => b.Key == name);
 			Application.loadedLevelName = name; Application.loadedLevel = index;
@@ -196,6 +196,8 @@ namespace UnityEngine {
 
 		// ---- Invoke ----
 		internal static void AddInvoke(MonoBehaviour b, string name, float time) { invokes.Add(Tuple.Create(b, name, time)); }
+		internal static void CancelInvokes(MonoBehaviour b, string name) { invokes.RemoveAll(i => ReferenceEquals(i.Item1, b) && (name == null || i.Item2 == name)); }
+		internal static bool IsInvoking(MonoBehaviour b, string name) { return invokes.Any(i => ReferenceEquals(i.Item1, b) && i.Item2 == name); }
 		// what comes due now runs; an Invoke made while these run (even with time 0) waits for the next frame
 		static void RunInvokes() {
 			foreach (var due in invokes.Where(i => i.Item3 <= Time.time).OrderBy(i => i.Item3).ToList()) {

@@ -59,7 +59,13 @@ namespace UnityEngine {
 		}
 		public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
-		public Transform transform { get { return (Transform)components[0]; } }
+		// as in the engine, a destroyed object's transform can no longer be reached
+		public Transform transform {
+			get {
+				if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+				return (Transform)components[0];
+			}
+		}
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -118,6 +124,8 @@ namespace UnityEngine {
 		}
 		public static GameObject Find(string name) { return Host.ActiveObjects().FirstOrDefault(g => g.name == name); }
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	public class Component : Object {
 		internal GameObject go;
@@ -223,6 +231,9 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, Time.time + time); }
+		public void CancelInvoke() { Host.CancelInvokes(this, null); }
+		public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
+		public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 	}
 }
