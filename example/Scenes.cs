@@ -73,9 +73,7 @@ public static class Scenes {
 	static GameObject Placeholder(string name) { return Host.Prefab(Add<SpriteRenderer>(name).gameObject); }
 
 	static ScreenFader Fader(Transform canvas) {
-		ScreenFader sf = UI<RawImage>("ScreenFader", canvas).gameObject.AddComponent<ScreenFader>();
-		sf.gameObject.AddComponent<GUITexture>();
-		return sf;
+		return UI<RawImage>("ScreenFader", canvas).gameObject.AddComponent<ScreenFader>();
 	}
 
 	// an item slot that wears the current item of its type

@@ -118,7 +118,7 @@ public class DynamicCamera : MonoBehaviour
 
 		}
 
-		if (pachinkoTargets && Vector2.Distance (transform.position, finalTarget) < 10) {
+		if (pachinkoTargets && Vector2.Distance (transform.position, finalTarget) < 10 && !IsInvoking ("SetNextPachinkoTarget")) {
 			if (finalTarget == (Vector2)pachinkoTarget1.position) {
 				pt1Visited = true;
 			} else if (finalTarget == (Vector2)pachinkoTarget2.position) {
@@ -158,7 +158,8 @@ public class DynamicCamera : MonoBehaviour
 				}
 
 				newX = Mathf.Clamp (newX, minX, maxX);
-				newY = Mathf.Clamp (newY, player.transform.position.y - 35, player.transform.position.y + 35);
+				if (player != null)
+					newY = Mathf.Clamp (newY, player.transform.position.y - 35, player.transform.position.y + 35);
 			}
 		
 		

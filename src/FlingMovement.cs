@@ -186,7 +186,7 @@ public class FlingMovement:MonoBehaviour {
 
 		if (isGrounded || isHold){
 			if (currentMode == SceneMode.Regular || guiEvents.pachinkoLocked) {
-				if (this.GetComponent<Rigidbody2D>().angularVelocity > 3f || this.GetComponent<Rigidbody2D>().velocity.magnitude > 0.75f){
+				if (Mathf.Abs(this.GetComponent<Rigidbody2D>().angularVelocity) > 3f || this.GetComponent<Rigidbody2D>().velocity.magnitude > 0.75f){
 					this.GetComponent<Rigidbody2D>().angularDrag = this.GetComponent<Rigidbody2D>().angularDrag + groundDragIncrease;
 					
 					if (brakeCloudCount == 5){
@@ -470,7 +470,7 @@ public class FlingMovement:MonoBehaviour {
 	}
 
 	void CreateTutorialFinger(){
-		currentTutorialFinger = (GameObject)Instantiate(tutorialFinger, new Vector3(this.transform.position.x + 100, this.transform.position.y + 100, -8.0f),new Quaternion());
+		currentTutorialFinger = (GameObject)Instantiate(tutorialFinger, new Vector3(this.transform.position.x + 100, this.transform.position.y + 100, -8.0f),Quaternion.identity);
 		tutorialFingerRequested = false;
 	}
  	

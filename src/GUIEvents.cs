@@ -254,6 +254,8 @@ public class GUIEvents : MonoBehaviour
 		NGPanelFlyOut = false;
 		
 		//wait 5 sec than fly out achievement panel
+		CancelInvoke("HideNGAchievementGUI");
+		CancelInvoke("DeactivateNGAchievementGUI");
 		Invoke("HideNGAchievementGUI",5);
 		Invoke("DeactivateNGAchievementGUI",7);
 	}
@@ -533,6 +535,8 @@ public class GUIEvents : MonoBehaviour
 		panelsDisplayed = true;
 		if(gsc.currentPresentDelay < 10 && gsc.numberOfDeaths > 5)
 		{
+			score.IncreaseKill();
+			score.SaveScore();
 			DisplayPresentGUI();
 			return;
 		}

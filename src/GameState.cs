@@ -15,6 +15,7 @@ public class GameState{
 			new UnlockableItem{id=0, name="tophat",DisplayName="Top Hat"},
 			new UnlockableItem{id=1,name="redhat",DisplayName="Red Hat"},
 			new UnlockableItem{id=2,name="hair",DisplayName="Hair"} };
+		this.UnlockedItems = new List<UnlockableItem>();
 	}
 
 
@@ -36,8 +37,8 @@ public class GameState{
 		{
 		BinaryFormatter bf = new BinaryFormatter ();
 		FileStream file = File.Open (Application.persistentDataPath + "/savedGames.gd", FileMode.Open);
-		sd = (SaveData)bf.Deserialize (file);
-		file.Close();
+		try { sd = (SaveData)bf.Deserialize (file); }
+		finally { file.Close(); }
 		
 			this.UnlockedItems= new List<UnlockableItem>();
 			foreach(int id in sd.UnlockedItemIds)

@@ -862,7 +862,7 @@ public class GameStateControl : MonoBehaviour {
 				platform										=	AchievementPlatform.GooglePlayGames
 			},
 			new BFAchievement {
-				id												=	17,
+				id												=	47,
 				name											=	"itIsAStart",
 				displayName										=	"It is a start",
 				platformId										=	"CgkItp-k5f0WEAIQFw",
@@ -1255,7 +1255,7 @@ public class GameStateControl : MonoBehaviour {
 	// Get unix time stamp
 	public static double getUnixTimestamp () {
 
-		DateTime sixtyNinethDomosName									=	new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+		DateTime sixtyNinethDomosName									=	new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		return (DateTime.UtcNow - sixtyNinethDomosName).TotalSeconds;
 	}
 

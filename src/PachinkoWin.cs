@@ -139,6 +139,7 @@ public class PachinkoWin : MonoBehaviour
     public void Deactivate()
     {
         active = false;
+        CancelInvoke("EmitWithSound");
     }
 
     private void EmitWithSound()

@@ -26,10 +26,12 @@ public class PlayerMovement : MonoBehaviour
     {
         //Moving fish along X axis with speed
         CharacterController controller = GetComponent<CharacterController>();
+        float verticalSpeed = controller.isGrounded ? 0f : moveDirection.y;
         moveDirection = new Vector3(1, 0 , Input.GetAxis("Vertical"));
         moveDirection = transform.TransformDirection(moveDirection);
 
         moveDirection *= speed;
+        moveDirection.y = verticalSpeed;
 
         if (Input.GetButton("Jump"))
         {

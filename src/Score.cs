@@ -301,9 +301,12 @@ public class Score : MonoBehaviour
 	{
 		if(gsc.isInitialized) {
 			highestLevel = gsc.maxLevel;
+			startingLevel = highestLevel;
+			currentLevel = highestLevel;
 			currentEndlessHighScore = gsc.endlessHighScore;
 			currentKills = PlayerPrefs.GetInt("Kills-" + highestLevel.ToString());
 			UpdateStarfishCount(false);
+			ResetScoreText();
 		}
 		else { //try again
 			Invoke("LoadScore", 0.1f);

@@ -41,6 +41,7 @@ public class ScreenFader : MonoBehaviour
     public void FadeToClear()
     {
         fadeToWhite = false;
+        fadeToBlack = false;
         fadeToClear = true;
     }
 
@@ -64,18 +65,18 @@ public class ScreenFader : MonoBehaviour
 	void StartScene()
 	{
         FadeToClear();
-		if (GetComponent<GUITexture>().color.a <= 0.05f)
+		if (GetComponent<RawImage>().color.a <= 0.05f)
 		{
-			GetComponent<GUITexture>().color = Color.clear;
-			GetComponent<GUITexture>().enabled = false;
+			GetComponent<RawImage>().color = Color.clear;
+			GetComponent<RawImage>().enabled = false;
 		}
 	}
 	
 	public void EndScene()
 	{
-		GetComponent<GUITexture>().enabled = true;
+		GetComponent<RawImage>().enabled = true;
         FadeToBlack();
-        if (GetComponent<GUITexture>().color.a >= 0.95f)
+        if (GetComponent<RawImage>().color.a >= 0.95f)
         {
             Application.LoadLevel(0);
         }

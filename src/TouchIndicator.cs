@@ -44,9 +44,10 @@ public class TouchIndicator : MonoBehaviour {
       fadeOut = true;
       stateChangeTimeStamp = Time.time;
       // The colour read at the moment of release becomes the starting colour of the fade-out.
-      fadeOutColor = GetComponent<UnityEngine.UI.Image>().canvasRenderer.GetMaterial().color;
+      fadeOutColor = GetComponent<UnityEngine.UI.Image>().color;
       // InverseLerp reaches 1 at fadeOutTime, so the extra 0.1 s lets the last lerp step land on
       // clear before fadeOut is cleared.
+      CancelInvoke("StopFadeOut");
       Invoke("StopFadeOut", fadeOutTime + 0.1f);
     }
 

@@ -68,11 +68,6 @@ namespace UnityEngine {
 		public float startWidth = 1f;
 		public float endWidth;
 	}
-	public class GUITexture : Behaviour {
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
-	}
-
 	public class Animator : Behaviour {
 		public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();

@@ -53,6 +53,9 @@ public class PlayTests : Stage {
 		Vector2 ring = f.touchInd.GetComponent<RectTransform>().anchorMin;
 		Assert.True(ring.x < 0.5f && ring.y < 0.5f && f.touchInd.transform.eulerAngles.z > 0);
 		Assert.True(Camera.main.orthographicSize > s.cam.minZoom);
+		Host.Run(0.6f);
+		Image ringImage = f.touchInd.GetComponent<Image>();
+		Assert.Equal(0.5f, ringImage.color.a, 2);
 		Vector3 cam = s.cam.transform.position;
 		Host.MouseHeld = false;
 		Host.Frame();
@@ -60,8 +63,14 @@ public class PlayTests : Stage {
 		Assert.True(Vector2.Dot(v.normalized, new Vector2(300, 200).normalized) > 0.99f);
 		Assert.Equal(f.flingSpeed * stretch * 0.02f, v.magnitude, 0);
 		Assert.False(f.lineRend.enabled);
+		// the ring fades out from its tint
+		Host.Run(0.04f);
+		Assert.InRange(ringImage.color.a, 0.01f, 0.49f);
 		Host.Run(2f);
 		Assert.True(s.cam.transform.position.x > cam.x + 5 && s.cam.transform.position.y > cam.y + 5);
+		// the camera goes on without the fish it followed
+		Object.Destroy(f.gameObject);
+		Host.Run(0.1f);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -104,6 +113,15 @@ public class PlayTests : Stage {
 		Assert.Equal(0, s.checkpoint.newPrefabTarget2.childCount);
 		Host.Run(5f);
 		Assert.False(s.checkpoint.gameObject.activeSelf);
+
+		// the game state starting after the score: the score takes the saved level once it is loaded
+		Application.LoadLevel("Main");
+		Scenes.Current.gsc.enabled = false;
+		Host.Frame();
+		Scenes.Current.gsc.enabled = true;
+		Host.Run(0.2f);
+		Assert.Equal(1, Scenes.Current.score.currentLevel);
+		Assert.Equal("1", Scenes.Current.score.levelText.text);
 
 		s.gsc.maxLevel = 50;
 		s.gsc.Save();
@@ -183,7 +201,9 @@ public class PlayTests : Stage {
 		Assert.True(s.gui.pachinkoWinPanel.gameObject.activeSelf);
 		Assert.True(s.pachinkoWin.presentOyster.activeSelf);
 		Assert.False(s.gui.gameOverPanel.gameObject.activeSelf);
-		Assert.Equal(6, s.gsc.numberOfDeaths);
+		s.gsc.numberOfDeaths = 0;
+		s.gsc.Load();
+		Assert.Equal(7, s.gsc.numberOfDeaths);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -119,6 +119,9 @@ public class StartAndOnlineTests : Stage, IDisposable {
 	[Fact]
 	public void FileStoreWritesSavedGamesUnderThePersistentPathAndReadsTheItemsBack() {
 		GameState gs = new GameState();
+		gs.Save();
+		gs.Load();
+		Assert.Empty(gs.UnlockedItems);
 		gs.UnlockedItems = new System.Collections.Generic.List<UnlockableItem> { gs.AllAvailableItems[0], gs.AllAvailableItems[2] };
 		gs.Save();
 		Assert.True(File.Exists(Path.Combine(dataPath, "savedGames.gd")));
@@ -315,6 +318,15 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		s.gui.HideCheckpointGUI();
 		Host.Run(3f);
 		Assert.InRange(cp.position.y, home - 1, home + 1);
+
+		s.fader.FadeToClear();
+		Host.Run(6f);
+		Assert.False(img.enabled);
+		s.fader.EndScene();
+		Host.Run(3f);
+		Assert.True(img.enabled && img.color.a > 0.95f);
+		s.fader.EndScene();
+		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
 	}
 }
