@@ -43,7 +43,8 @@ public class BubbleGeneration : MonoBehaviour {
 					currentBubbleInterval = BubbleIntervalMax;
 				}
 				
-				for (int i = 1; i <= Random.Range(minBubbles, maxBubbles); i++) {
+				int numberOfBubbles = Random.Range(minBubbles, maxBubbles + 1);
+				for (int i = 1; i <= numberOfBubbles; i++) {
 					// calc X position
 					float x = Random.Range(cameraTransform.position.x + camHalfWidth, cameraTransform.position.x + camHalfWidth + marginX);
 					// calc y position

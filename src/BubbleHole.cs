@@ -27,6 +27,7 @@ public class BubbleHole : MonoBehaviour {
 	}
 	
 	void Init () {
+		CancelInvoke();
 		burstDelay = Random.Range(minBurstDelay, maxBurstDelay);
 		CreateNewBubbles();
 	}

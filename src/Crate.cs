@@ -77,7 +77,7 @@ public class Crate : MonoBehaviour
 	void OnCollisionEnter2D (Collision2D coll)
 	{
 		if (coll.relativeVelocity.magnitude >= damageMagnitude && Time.time >= lastDamageTimeStamp + invincibilityTimeSpan) {
-			health -= Mathf.RoundToInt (coll.relativeVelocity.magnitude / 20f);
+			health -= Mathf.Max (1, Mathf.RoundToInt (coll.relativeVelocity.magnitude / 20f));
 			dustPS.Emit (Mathf.RoundToInt (coll.relativeVelocity.magnitude / 10f));
 			smallSplinterPS.Emit (Mathf.RoundToInt (coll.relativeVelocity.magnitude / 10f));
 			mediumSplinterPS.Emit (Mathf.RoundToInt (coll.relativeVelocity.magnitude / 10f));

@@ -18,15 +18,15 @@ public class Current : MonoBehaviour
 		transform.rotation = Quaternion.AngleAxis (0, -Vector3.forward);
 		foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>()) {
 			if (ps.name.EndsWith ("bluestuff"))
-				ps.emissionRate += strength / 2f;
+				ps.emissionRate = strength / 2f;
 			else
-				ps.emissionRate += strength / 2f;
+				ps.emissionRate = strength / 2f;
 			ps.GetComponent<Renderer> ().sortingLayerName = "Stuff";
 			ps.GetComponent<Renderer> ().sortingOrder = -10;
 			if (ps.name.EndsWith ("bluestuff"))
 				ps.startSpeed = strength / 2f;
 			else
-				ps.startSpeed += strength / 8f;
+				ps.startSpeed = strength / 8f;
 		}
 		Invoke ("Rotate", 0.1f);
 	}

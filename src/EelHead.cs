@@ -19,8 +19,8 @@ public class EelHead : MonoBehaviour
 	// Update is called once per frame
 	void FixedUpdate ()
 	{
-		direction.x = transform.position.x - target.x;
-		direction.y = transform.position.y - target.y;
+		direction.x = target.x - transform.position.x;
+		direction.y = target.y - transform.position.y;
 
 		GetComponent<Rigidbody2D> ().AddForce (direction.normalized * speed);
 	}

@@ -35,6 +35,7 @@ public class Oyster : MonoBehaviour {
 	{
 		//Reset the oyster opening
 		transform.rotation = Quaternion.AngleAxis (0, Vector3.up);
+		currentRotation = 0;
 
 		if(Random.Range(1.0f,100.0f) < pearlChance+10)
 		{

@@ -16,6 +16,7 @@ public class ParticleLightScroller : MonoBehaviour {
     void Start () {
         originalScaleX = transform.localScale.x;
         originalScaleY = transform.localScale.y;
+        lastCameraX = player.position.x;
     }
 	
 	// Update is called once per frame

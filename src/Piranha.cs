@@ -77,6 +77,7 @@ public class Piranha : MonoBehaviour
 
                     awake = true;
                     auSo.Stop();
+                    CancelInvoke("PlayTalk");
                     PlayTalk();
                     playerDetectedTimeStamp = Time.time;
                 }

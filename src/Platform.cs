@@ -60,6 +60,7 @@ public class Platform : MonoBehaviour {
             isBroken = false;
             startBreaking = false;
             isFalling = false;
+            fadeOut = false;
 
             sr = spriteContainer.GetComponent<SpriteRenderer>();
 

@@ -30,6 +30,7 @@ public class RamFish : MonoBehaviour
     bool rage;
     bool targetJustSwitched;
     bool flipJustPerformed;
+    bool targetReached;
 
     private float currentSpeed;
 
@@ -98,12 +99,14 @@ public class RamFish : MonoBehaviour
 
         MoveToTarget(currentTarget);
 
-        // Within 3 units of the target the direction swaps. This also happens when reaching the
-        // rage target, so the patrol later resumes toward the other end.
-        if (Vector2.Distance(transform.position, currentTarget)<3)
+        // On coming within 3 units of the target the direction swaps once. This also happens when
+        // reaching the rage target, so the patrol later resumes toward the other end.
+        bool inReach = Vector2.Distance(transform.position, currentTarget)<3;
+        if (inReach && !targetReached)
         {
             moveRight = !moveRight;
         }
+        targetReached = inReach;
 
         // A mismatch between the sign of localScale.x and the horizontal velocity triggers a flip.
         // flipJustPerformed limits this to at most one flip per second.
@@ -219,7 +222,8 @@ public class RamFish : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D other)
     {
-        lastKnownPosition = other.transform.position;
+        if (other.tag == "Player")
+            lastKnownPosition = other.transform.position;
     }
 
     void OnTriggerExit2D(Collider2D other)

@@ -35,7 +35,7 @@ public class Slime : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (rig.velocity.magnitude < 1 && rig.angularVelocity < 1)
+        if (rig.velocity.magnitude < 1 && Mathf.Abs(rig.angularVelocity) < 1)
         {
             if (transform.rotation.eulerAngles.z >= 0 && transform.rotation.eulerAngles.z <= 40
                 || transform.rotation.eulerAngles.z >= 320 && transform.rotation.eulerAngles.z <= 360)

@@ -144,6 +144,8 @@ public class CreatureTests : Stage {
 		Assert.True(r.transform.position.x > 1);
 		Assert.Equal(0.5f, anim.GetFloat("Speed"), 3);
 
+		// a stone lying in sight on the other side does not draw the ram away from the fish
+		Make<CircleCollider2D>("Stone").transform.position = r.transform.position - new Vector3(6, 0);
 		fish.transform.position = r.transform.position + new Vector3(6, 0);
 		blinked |= Seen(2, blinking);
 		Assert.Equal(10, r.runCloud.emitted);
@@ -300,6 +302,9 @@ public class CreatureTests : Stage {
 		Assert.True(Vector2.Dot(v.normalized, c.transform.up) > 0.99f);
 		Assert.True(v.magnitude > 20);
 		Assert.Equal(15, flow.startSpeed);
+		c.gameObject.SetActive(false);
+		c.gameObject.SetActive(true);
+		Assert.Equal(15, flow.emissionRate);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -348,6 +353,11 @@ public class CreatureTests : Stage {
 		Assert.True(crumbs.emitted >= 17);
 		Assert.True(Alpha(broken.spriteContainer.transform) < 1);
 		Assert.Equal(0, whole.transform.position.y);
+		// reused by the terrain, the faded platform shows again
+		broken.gameObject.SetActive(false);
+		broken.gameObject.SetActive(true);
+		Host.Run(0.2f);
+		Assert.Equal(1, Alpha(broken.spriteContainer.transform));
 		Assert.Empty(Host.Errors);
 	}
 

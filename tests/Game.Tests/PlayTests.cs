@@ -317,6 +317,15 @@ public class PlayTests : Stage {
 		Assert.False(crate.GetComponent<SpriteRenderer>().enabled);
 		Assert.InRange(Count("Starfish(Clone)"), 2, 3);
 		Assert.InRange(Count("Trash(Clone)"), 2, 5);
+
+		// a light hit that still passes the damage threshold cracks a fresh crate once
+		GameObject light = Body<BoxCollider2D>("Crate", new Vector3(180, 3.3f, 0));
+		light.GetComponent<BoxCollider2D>().size = new Vector2(4, 4);
+		Crate lc = light.AddComponent<Crate>();
+		lc.dustPS = lc.smallSplinterPS = lc.mediumSplinterPS = lc.largeSplinterPS = Particles(light);
+		Host.Run(1f);
+		Assert.Equal(3, lc.health);
+		Assert.True(light.GetComponent<SpriteRenderer>().enabled);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -349,6 +358,9 @@ public class PlayTests : Stage {
 		Host.Run(1f);
 		Assert.True(hole.transform.childCount >= 3);
 		Assert.True(hole.transform.GetChild(0).GetChild(0).position.y > 1);
+		int bubbles = hole.transform.childCount;
+		Host.Run(5f);
+		Assert.Equal(bubbles + 3, hole.transform.childCount);
 
 		GameObject touched = (GameObject)Object.Instantiate(bubble, new Vector3(20, 8, 0), Quaternion.identity);
 		s.fish.transform.position = new Vector3(20, 14, 0);
