@@ -293,7 +293,7 @@ public class StartAndOnlineTests : Stage, IDisposable {
 	}
 
 	[Fact]
-	public void FaderClearsFlashesWhiteFadesToBlackAndTheCheckpointPanelFliesInAndBack() {
+	public void FaderClearsFlashesWhiteFadesToBlackEndsTheSceneAndTheCheckpointPanelFliesInAndBack() {
 		PlayScene s = Play();
 		RawImage img = s.fader.GetComponent<RawImage>();
 		Assert.True(img.enabled && img.color.a > 0.9f);
@@ -302,12 +302,15 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		s.fader.FadeToWhite();
 		Host.Run(0.1f);
 		Assert.True(img.enabled && img.color.a > 0.1f && img.color.r > 0.1f);
-		s.fader.FadeToClear();
-		Host.Run(6f);
-		Assert.False(img.enabled);
-		s.fader.FadeToBlack();
-		Host.Run(3f);
-		Assert.True(img.enabled && img.color.a > 0.95f);
+		// it clears after a flash of white and after a fade to black; ending the scene fades to black
+		foreach (System.Action toBlack in new System.Action[] { s.fader.FadeToBlack, s.fader.EndScene }) {
+			s.fader.FadeToClear();
+			Host.Run(6f);
+			Assert.False(img.enabled);
+			toBlack();
+			Host.Run(3f);
+			Assert.True(img.enabled && img.color.a > 0.95f);
+		}
 
 		Transform cp = s.gui.checkpointPanel;
 		float home = cp.position.y, target = s.gui.checkPointTarget.position.y;
@@ -318,13 +321,6 @@ public class StartAndOnlineTests : Stage, IDisposable {
 		s.gui.HideCheckpointGUI();
 		Host.Run(3f);
 		Assert.InRange(cp.position.y, home - 1, home + 1);
-
-		s.fader.FadeToClear();
-		Host.Run(6f);
-		Assert.False(img.enabled);
-		s.fader.EndScene();
-		Host.Run(3f);
-		Assert.True(img.enabled && img.color.a > 0.95f);
 		s.fader.EndScene();
 		Assert.Equal("Title", Application.loadedLevelName);
 		Assert.Empty(Host.Errors);
