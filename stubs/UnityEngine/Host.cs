@@ -76,7 +76,7 @@ namespace UnityEngine {
 		}
 		static void LoadPending() {
 			string name = pendingLevel; pendingLevel = null;
-			foreach (GameObject g in scene.ToList()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
+			foreach (GameObject g in scene.Where(o => o.transform.parent == null).ToList()) DestroyNow(g);
 			destroyQueue.Clear();
 			int index = builders.FindIndex(b => b.Key == name);
 			Application.loadedLevelName = name; Application.loadedLevel = index;
