@@ -1255,8 +1255,8 @@ public class GameStateControl : MonoBehaviour {
 	// Get unix time stamp
 	public static double getUnixTimestamp () {
 
-		DateTime sixtyNinethDomosName									=	new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		return (DateTime.UtcNow - sixtyNinethDomosName).TotalSeconds;
+		DateTime unixEpoch									=	new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		return (DateTime.UtcNow - unixEpoch).TotalSeconds;
 	}
 
 	// Achievement-related actions
