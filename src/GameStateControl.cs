@@ -1194,7 +1194,6 @@ public class GameStateControl : MonoBehaviour {
 		// Serializing the object
 		BinaryFormatter bf = new BinaryFormatter();
 		MemoryStream ms = new MemoryStream();
-		StreamReader sr = new StreamReader(ms);
 		bf.Serialize(ms, sd);
 		ms.Position = 0L;
 
@@ -1202,7 +1201,7 @@ public class GameStateControl : MonoBehaviour {
 		PlayerPrefs.SetString("BaseData", Convert.ToBase64String(ms.ToArray()));
 		#endregion
 
-		sr.Dispose(); ms.Dispose();
+		ms.Dispose();
 	}
 
 	// Load player prefs from saved game cache
