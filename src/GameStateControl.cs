@@ -1221,9 +1221,9 @@ public class GameStateControl : MonoBehaviour {
 				UnlockedItems.Add(AllAvailableItems.Find(x => {return x.id == uId;}));
 			UnlockedItems.TrimExcess();
 			foreach (BFAchievementData ad in sd.SavedAchievementData) {
-				int id = AllAchievements.FindIndex(x => x.id == ad.id);
-				AllAchievements[id].currentScore = ad.currentScore;
-				AllAchievements[id].unlocked = ad.unlocked;
+				int index = AllAchievements.FindIndex(x => x.id == ad.id);
+				AllAchievements[index].currentScore = ad.currentScore;
+				AllAchievements[index].unlocked = ad.unlocked;
 			}
 
 			#region One time routine to populate new component type IDs with default values if coming from a saved game version prior 1.2.0 Google Play release
@@ -1293,16 +1293,16 @@ public class GameStateControl : MonoBehaviour {
 		if (distribution == WebDistribution.Newgrounds) ap = AchievementPlatform.Newgrounds;
 		if (ap != AchievementPlatform.None) {
 
-			int id = AllAchievements.FindIndex(x => { return x.name == name && x.platform == ap; });
-			if (id != -1) {
+			int index = AllAchievements.FindIndex(x => { return x.name == name && x.platform == ap; });
+			if (index != -1) {
 
 				// Uploading a (first time complete) achievement to Newgrounds & displaying it
-				bool IsNew = false; if (distribution == WebDistribution.Newgrounds && !AllAchievements[id].unlocked) IsNew = true;
-				AllAchievements[id].unlocked						=	true;
+				bool IsNew = false; if (distribution == WebDistribution.Newgrounds && !AllAchievements[index].unlocked) IsNew = true;
+				AllAchievements[index].unlocked						=	true;
 				if (distribution == WebDistribution.Newgrounds)
 				{
-					Application.ExternalCall( "NG.unlockMedal", new object[] { AllAchievements[id].platformId });
-					if (IsNew) DisplayAchievement(AllAchievements[id]);
+					Application.ExternalCall( "NG.unlockMedal", new object[] { AllAchievements[index].platformId });
+					if (IsNew) DisplayAchievement(AllAchievements[index]);
 				}
 				
 				/* Google Play version requires no additional actions */
@@ -1326,21 +1326,21 @@ public class GameStateControl : MonoBehaviour {
 		AchievementPlatform ap									=	AchievementPlatform.None;
 		if (distribution == WebDistribution.Newgrounds) ap = AchievementPlatform.Newgrounds;
 
-		int id = AllAchievements.FindIndex(x => { return x.name == name && x.platform == ap; });
-		if (id != -1) {
+		int index = AllAchievements.FindIndex(x => { return x.name == name && x.platform == ap; });
+		if (index != -1) {
 		
 			// Increment achievement by user's input (alter this to the game's needs)
-			if (AllAchievements[id].currentScore <= AllAchievements[id].requiredScore) AllAchievements[id].currentScore = Math.Min(AllAchievements[id].requiredScore, AllAchievements[id].currentScore + stepsToIncrement);
+			if (AllAchievements[index].currentScore <= AllAchievements[index].requiredScore) AllAchievements[index].currentScore = Math.Min(AllAchievements[index].requiredScore, AllAchievements[index].currentScore + stepsToIncrement);
 
 			// If the result surpasses the required amount of steps to be incremented, upload & display the achievement
-			if (AllAchievements[id].currentScore >= AllAchievements[id].requiredScore) {
+			if (AllAchievements[index].currentScore >= AllAchievements[index].requiredScore) {
 
-				bool IsNew = false; if (distribution == WebDistribution.Newgrounds && !AllAchievements[id].unlocked) IsNew = true;
-				AllAchievements[id].unlocked						=	true;
+				bool IsNew = false; if (distribution == WebDistribution.Newgrounds && !AllAchievements[index].unlocked) IsNew = true;
+				AllAchievements[index].unlocked						=	true;
 				if (distribution == WebDistribution.Newgrounds)
 				{
-					Application.ExternalCall( "NG.unlockMedal", new object[] { AllAchievements[id].platformId });
-					if (IsNew) DisplayAchievement(AllAchievements[id]);
+					Application.ExternalCall( "NG.unlockMedal", new object[] { AllAchievements[index].platformId });
+					if (IsNew) DisplayAchievement(AllAchievements[index]);
 				}
 
 				/* Google Play version doesn't require any additional steps */
