@@ -71,21 +71,21 @@ public class PresentOyster : MonoBehaviour {
 
 			// Holds every non-Consolation item the player does not own yet. When everything is
 			// owned it is empty, and the present is always a pearl.
-			var unlockableItemIds = new List<UnlockableItem>();
+			var unlockableItems = new List<UnlockableItem>();
 			for(int i = 0; i < gsc.AllAvailableItems.Count; i++) {
 				if(gsc.AllAvailableItems[i].type != UnlockableType.Consolation) {
-					unlockableItemIds.Add(gsc.AllAvailableItems[i]);
+					unlockableItems.Add(gsc.AllAvailableItems[i]);
 				}
 			}
-			foreach(var itemId in gsc.UnlockedItems) {
-				unlockableItemIds.Remove(itemId);
+			foreach(var item in gsc.UnlockedItems) {
+				unlockableItems.Remove(item);
 			}
 
 			// The integer Range excludes its upper bound, so this gives 1 to 100. Values below 10
 			// mean a 9% chance of an item.
 			var randomNumber = UnityEngine.Random.Range(1, 101);
-			if(randomNumber < 10 && unlockableItemIds.Count > 0) {
-				wonItem = unlockableItemIds[UnityEngine.Random.Range(0, unlockableItemIds.Count)];
+			if(randomNumber < 10 && unlockableItems.Count > 0) {
+				wonItem = unlockableItems[UnityEngine.Random.Range(0, unlockableItems.Count)];
 				present = wonItem.associatedPrefab;
 				gsc.UnlockedItems.Add(wonItem);
 				GameStateControl.IncrementAchievementByName("fashionAddict", 1);
