@@ -400,22 +400,22 @@ public class GUIEvents : MonoBehaviour
 	private void UnlockPachinko()
 	{
 		//make all ramfish and eels non-kinematic
-		GameObject[] eelArray = GameObject.FindGameObjectsWithTag("Ramfish");
+		GameObject[] ramfishArray = GameObject.FindGameObjectsWithTag("Ramfish");
 		int j;
-		for(j=0;j<eelArray.Length;j++)
+		for(j=0;j<ramfishArray.Length;j++)
 		{
-			if(eelArray[j].GetComponent<Rigidbody2D>()!=null)
+			if(ramfishArray[j].GetComponent<Rigidbody2D>()!=null)
 			{
-				eelArray[j].GetComponent<Rigidbody2D>().isKinematic=false;
+				ramfishArray[j].GetComponent<Rigidbody2D>().isKinematic=false;
 			}
 		}
-		GameObject[] eelEnemyArray = GameObject.FindGameObjectsWithTag("Eel");
+		GameObject[] eelArray = GameObject.FindGameObjectsWithTag("Eel");
 		int k;
-		for(k=0;k<eelEnemyArray.Length;k++)
+		for(k=0;k<eelArray.Length;k++)
 		{
-			if(eelEnemyArray[k].GetComponent<Rigidbody2D>()!=null)
+			if(eelArray[k].GetComponent<Rigidbody2D>()!=null)
 			{
-				eelEnemyArray[k].GetComponent<Rigidbody2D>().isKinematic=false;
+				eelArray[k].GetComponent<Rigidbody2D>().isKinematic=false;
 			}
 		}
 
