@@ -62,11 +62,11 @@ public class DisplayItem : MonoBehaviour
 			Invoke ("LoadItem", 0.01f);
 	}
 
-	void ChangeItem (GameObject newHat)
+	void ChangeItem (GameObject newItem)
 	{
 		if (currentItem != null)
 			Destroy (currentItem);
-		currentItem = Instantiate (newHat, transform.position, new Quaternion ()) as GameObject;
+		currentItem = Instantiate (newItem, transform.position, new Quaternion ()) as GameObject;
 		currentItem.transform.parent = transform;
 		if (ModelMode) {
 			foreach (SpriteRenderer sr in currentItem.GetComponentsInChildren<SpriteRenderer>()) {
