@@ -87,19 +87,19 @@ public class DisplayItem : MonoBehaviour
 			GameObject otherItem;
 			List<UnlockableItem> order = gsc.UnlockedItems.FindAll (x => x.type == type);
 			order.Sort ();
-			int newId = order.FindIndex (x => x.id == currentItemId) + direction;
+			int newIndex = order.FindIndex (x => x.id == currentItemId) + direction;
 			if (direction == 1) {
-				if (newId != order.Count) {
-					otherItem = order [newId].associatedPrefab;
-					currentItemId = order [newId].id;
+				if (newIndex != order.Count) {
+					otherItem = order [newIndex].associatedPrefab;
+					currentItemId = order [newIndex].id;
 				} else {
 					otherItem = order [0].associatedPrefab;
 					currentItemId = order [0].id;
 				}
 			} else {
-				if (newId != -1) {
-					otherItem = order [newId].associatedPrefab;
-					currentItemId = order [newId].id;
+				if (newIndex != -1) {
+					otherItem = order [newIndex].associatedPrefab;
+					currentItemId = order [newIndex].id;
 				} else {
 					otherItem = order [order.Count - 1].associatedPrefab;
 					currentItemId = order [order.Count - 1].id;
