@@ -55,15 +55,15 @@ public class EelMain : MonoBehaviour
 
 	void EnablePS ()
 	{
-		foreach (Transform ps in transform) {
-			ps.SendMessage ("StartPS");
+		foreach (Transform child in transform) {
+			child.SendMessage ("StartPS");
 		}
 	}
 
 	void EnableShockSprites ()
 	{
-		foreach (Transform sr in transform) {
-			sr.SendMessage ("ShockOn");
+		foreach (Transform child in transform) {
+			child.SendMessage ("ShockOn");
 		}
 
 
@@ -71,8 +71,8 @@ public class EelMain : MonoBehaviour
 
 	void DisableShockSprites ()
 	{
-		foreach (Transform sr in transform) {
-			sr.SendMessage ("ShockOff");
+		foreach (Transform child in transform) {
+			child.SendMessage ("ShockOff");
 
 		}
 
