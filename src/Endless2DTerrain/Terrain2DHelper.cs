@@ -73,4 +73,3 @@ namespace Endless2DTerrain
 		}
 	}
 }
-#pragma warning restore
